@@ -24,6 +24,41 @@ public class ControlsContainer : MonoBehaviour
 		gameObject.SetActive(false);
 	}
 
+	void Update ()
+	{
+		if(!hasPopulated)
+		{
+			PopulateControls();
+			hasPopulated = true;
+		}
+
+		if(inputProbe.isListening)
+		{
+			// The click's own frame passes first, so the key that made the click is not taken.
+			if(!waitAFrame)
+			{
+				waitAFrame = true;
+				return;
+			}
+			foreach(KeyCode key in System.Enum.GetValues(typeof(KeyCode)))
+			{
+				if(key != (KeyCode)0 && Input.GetKeyDown(key))
+				{
+					if(controlName.Equals("FireKey")) inputProbe.select_alt = key;
+					if(controlName.Equals("ResetKey")) inputProbe.reset_alt = key;
+					if(controlName.Equals("PauseKey")) inputProbe.pause_alt = key;
+					if(controlName.Equals("LeftKey")) inputProbe.left_alt = key;
+					if(controlName.Equals("RightKey")) inputProbe.right_alt = key;
+					controlLabel.text = key + "";
+					SaveScript.SaveInputs(inputProbe.select_alt, inputProbe.reset_alt, inputProbe.pause_alt, inputProbe.left_alt, inputProbe.right_alt);
+					inputProbe.isListening = false;
+					waitAFrame = false;
+					break;
+				}
+			}
+		}
+	}
+
 	public void ConfigClicked()
 	{
 		Transform trans = UICamera.lastHit.transform;
