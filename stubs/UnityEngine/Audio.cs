@@ -1,0 +1,50 @@
+// Stand-in for the engine's audio: AudioSource (plays until stopped or paused; nothing is heard),
+// AudioClip (a blank named placeholder) and AudioListener (the master volume).
+namespace UnityEngine {
+
+	public class AudioSource : Behaviour {
+
+		public AudioClip clip;
+		public float volume = 1;
+		public float pitch = 1;
+		public bool loop;
+		public bool playOnAwake;
+
+		bool playing;
+
+		public bool isPlaying { get { return playing; } }
+
+		public void Play () {
+			playing = true;
+		}
+
+		public void Stop () {
+			playing = false;
+		}
+
+		public void Pause () {
+			playing = false;
+		}
+
+		internal override void EngineAwake () {
+			if (playOnAwake && enabled) {
+				Play();
+			}
+		}
+	}
+
+	public class AudioClip : Object {
+
+		public AudioClip () {
+		}
+
+		public AudioClip (string name) {
+			this.name = name;
+		}
+	}
+
+	public class AudioListener : Behaviour {
+
+		public static float volume = 1;
+	}
+}

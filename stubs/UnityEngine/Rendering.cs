@@ -1,0 +1,88 @@
+// Stand-in for the engine's drawing parts: Renderer with its Material, Texture, GUIText, GUITexture,
+// ParticleEmitter and ParticleSystem. Nothing is drawn; the values set are only held.
+using System.Collections.Generic;
+
+namespace UnityEngine {
+
+	public class Renderer : Component {
+
+		public bool enabled = true;
+		Material own;
+
+		// Each renderer has its own material, made on first use.
+		public Material material {
+			get {
+				if (own == null) {
+					own = new Material();
+				}
+				return own;
+			}
+			set { own = value; }
+		}
+
+		internal override void CopyExtra (Component source) {
+			Material m = ((Renderer)source).own;
+			own = m == null ? null : m.Copy();
+		}
+	}
+
+	public class Material : Object {
+
+		public Color color = new Color(1, 1, 1, 1);
+		public Dictionary<string, Color> colors = new Dictionary<string, Color>();
+		public Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
+		public Dictionary<string, Vector2> textureOffsets = new Dictionary<string, Vector2>();
+
+		public void SetColor (string propertyName, Color value) {
+			colors[propertyName] = value;
+			if (propertyName == "_Color") {
+				color = value;
+			}
+		}
+
+		public void SetTexture (string propertyName, Texture value) {
+			textures[propertyName] = value;
+		}
+
+		public void SetTextureOffset (string propertyName, Vector2 value) {
+			textureOffsets[propertyName] = value;
+		}
+
+		internal Material Copy () {
+			Material m = new Material();
+			m.name = name;
+			m.color = color;
+			m.colors = new Dictionary<string, Color>(colors);
+			m.textures = new Dictionary<string, Texture>(textures);
+			m.textureOffsets = new Dictionary<string, Vector2>(textureOffsets);
+			return m;
+		}
+	}
+
+	public class Texture : Object {
+	}
+
+	public class GUIText : Behaviour {
+
+		public string text = "";
+	}
+
+	public class GUITexture : Behaviour {
+
+		public Rect pixelInset;
+	}
+
+	public class ParticleEmitter : Component {
+
+		public int emitted;		// particles emitted by Emit() so far
+
+		public void Emit () {
+			emitted++;
+		}
+	}
+
+	public class ParticleSystem : Component {
+
+		public bool enableEmission = true;
+	}
+}
