@@ -40,6 +40,14 @@ public class ControlsContainer : MonoBehaviour
 				waitAFrame = true;
 				return;
 			}
+			// Listening ends the frame after the key is taken, so the key is not also read as a
+			// menu input.
+			if(controlName.Equals(""))
+			{
+				inputProbe.isListening = false;
+				waitAFrame = false;
+				return;
+			}
 			foreach(KeyCode key in System.Enum.GetValues(typeof(KeyCode)))
 			{
 				if(key != (KeyCode)0 && Input.GetKeyDown(key))
@@ -51,8 +59,7 @@ public class ControlsContainer : MonoBehaviour
 					if(controlName.Equals("RightKey")) inputProbe.right_alt = key;
 					controlLabel.text = key + "";
 					SaveScript.SaveInputs(inputProbe.select_alt, inputProbe.reset_alt, inputProbe.pause_alt, inputProbe.left_alt, inputProbe.right_alt);
-					inputProbe.isListening = false;
-					waitAFrame = false;
+					controlName = "";
 					break;
 				}
 			}
