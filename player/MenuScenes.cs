@@ -86,7 +86,8 @@ public static class MenuScenes {
 		GameObject orient = Kit.Make("LevelSelectOrientation", Kit.UI);
 		orient.AddComponent<LevelSelectOrientation>();
 		Kit.Label("Title", Kit.Make("LevelSelectPanel", Kit.UI), "SELECT A LEVEL");
-		Kit.Label("Title", Kit.Make("LevelSelectPanel_Landscape", Kit.UI), "SELECT A LEVEL (wide)");
+		GameObject wide = Kit.Make("LevelSelectPanel_Landscape", Kit.UI);
+		Kit.Label("Title", wide, "SELECT A LEVEL (wide)");
 
 		// One level button: LevelItem fills it; Lock, Label and Star are read by LevelSelect.
 		GameObject item = Kit.Make("LevelItem");
@@ -102,8 +103,9 @@ public static class MenuScenes {
 		Kit.Sprite("Star", item, "star");
 		Kit.Prefab(item);
 
-		GameObject holder = Kit.Make("LevelSelect", Kit.UI);
-		LevelSelect ls = holder.AddComponent<LevelSelect>();
+		// On the wide panel: it hides itself once the grids are filled, and LevelSelectOrientation
+		// shows the panel again on a wide screen.
+		LevelSelect ls = wide.AddComponent<LevelSelect>();
 		ls.listItem = item;
 		ls.noStar = new Color(0.3f, 0.3f, 0.3f, 1);
 		ls.goldStar = new Color(1, 0.8f, 0, 1);
