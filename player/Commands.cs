@@ -268,7 +268,7 @@ public static class Commands {
 
 	static void Prefs (TextWriter output) {
 		int count = 0;
-		foreach (KeyValuePair<string, object> pair in EngineHost.Prefs) {
+		foreach (KeyValuePair<string, int> pair in EngineHost.Prefs) {
 			output.WriteLine(pair.Key + " = " + pair.Value);
 			count++;
 		}

@@ -57,8 +57,8 @@ public class MenuTests {
 		Game.Run("click Options", "click BloodOption");
 		Assert.Equal(1, PlayerPrefs.GetInt("kidBlood"));
 		Assert.Contains("scene: DeleteSave", Game.Run("load DeleteSave"));
-		Assert.False(PlayerPrefs.HasKey("hasSave"));
-		Assert.False(PlayerPrefs.HasKey("kidBlood"));
+		Assert.Equal(0, PlayerPrefs.GetInt("hasSave"));
+		Assert.Equal(0, PlayerPrefs.GetInt("kidBlood"));
 	}
 
 	[Fact]

@@ -63,7 +63,6 @@ public class UICamera : MonoBehaviour {
 		}
 		RaycastHit hit = new RaycastHit();
 		hit.collider = go.GetComponent<Collider>();
-		hit.point = go.transform.position;
 		hit.distance = 0;
 		lastHit = hit;
 		selectedObject = go;

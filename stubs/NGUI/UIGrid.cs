@@ -7,7 +7,6 @@ using UnityEngine;
 public class UIGrid : MonoBehaviour {
 
 	public float cellWidth = 200;
-	public float cellHeight = 200;
 	public bool repositionNow;
 
 	void Update () {

@@ -123,7 +123,6 @@ namespace UnityEngine {
 		// The folder holding Resources/ and ProjectSettings/.
 		public static string DataPath {
 			get { return dataPath; }
-			set { dataPath = value; }
 		}
 
 		// GetKeyDown on the frame it goes down, GetKeyUp on the frame it goes up.
@@ -182,7 +181,7 @@ namespace UnityEngine {
 		}
 
 		// Every PlayerPrefs key and value, by key.
-		public static List<KeyValuePair<string, object>> Prefs {
+		public static List<KeyValuePair<string, int>> Prefs {
 			get { return PlayerPrefs.All(); }
 		}
 

@@ -81,13 +81,9 @@ namespace UnityEngine {
 			return up.Contains(key);
 		}
 
-		// Lowercase names: "space", "a", "1", "left", "return", "left shift", "f1", ...
+		// Key names in any case, spaces ignored: "space", "return", "left shift".
 		public static bool GetKeyDown (string name) {
 			return GetKeyDown(KeyByName(name));
-		}
-
-		public static bool GetButton (string buttonName) {
-			return AnyOf(ButtonKeys(buttonName), held);
 		}
 
 		public static bool GetButtonDown (string buttonName) {
@@ -115,14 +111,6 @@ namespace UnityEngine {
 			return GetKeyDown(MouseKey(button));
 		}
 
-		public static bool GetMouseButton (int button) {
-			return GetKey(MouseKey(button));
-		}
-
-		public static bool GetMouseButtonUp (int button) {
-			return GetKeyUp(MouseKey(button));
-		}
-
 		static KeyCode MouseKey (int button) {
 			return button >= 0 && button <= 2 ? KeyCode.Mouse0 + button : KeyCode.None;
 		}
@@ -137,29 +125,8 @@ namespace UnityEngine {
 		}
 
 		internal static KeyCode KeyByName (string name) {
-			string n = name.Trim().ToLowerInvariant();
-			if (n.Length == 1 && n[0] >= 'a' && n[0] <= 'z') {
-				return KeyCode.A + (n[0] - 'a');
-			}
-			if (n.Length == 1 && n[0] >= '0' && n[0] <= '9') {
-				return KeyCode.Alpha0 + (n[0] - '0');
-			}
-			switch (n) {
-			case "up": return KeyCode.UpArrow;
-			case "down": return KeyCode.DownArrow;
-			case "left": return KeyCode.LeftArrow;
-			case "right": return KeyCode.RightArrow;
-			case "enter": return KeyCode.Return;
-			case "esc": return KeyCode.Escape;
-			case "left ctrl": return KeyCode.LeftControl;
-			case "right ctrl": return KeyCode.RightControl;
-			case "`": return KeyCode.BackQuote;
-			}
 			KeyCode key;
-			if (Enum.TryParse(n.Replace(" ", ""), true, out key)) {
-				return key;
-			}
-			return KeyCode.None;
+			return Enum.TryParse(name.Replace(" ", ""), true, out key) ? key : KeyCode.None;
 		}
 
 		// The keys of a virtual button or axis; none when it is not in the file.

@@ -87,11 +87,6 @@ namespace UnityEngine
 			return new Vector3(a.x * d, a.y * d, a.z * d);
 		}
 
-		public static Vector3 operator /(Vector3 a, float d)
-		{
-			return new Vector3(a.x / d, a.y / d, a.z / d);
-		}
-
 		// The Vector2 -> Vector3 direction is declared in Vector2.
 		public static implicit operator Vector2(Vector3 v)
 		{
@@ -126,11 +121,6 @@ namespace UnityEngine
 		public static implicit operator Vector3(Vector2 v)
 		{
 			return new Vector3(v.x, v.y, 0);
-		}
-
-		public override string ToString()
-		{
-			return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1})", x, y);
 		}
 	}
 
@@ -305,11 +295,6 @@ namespace UnityEngine
 			Vector3 t = Vector3.Cross(u, v) * 2;
 			return v + t * q.w + Vector3.Cross(u, t);
 		}
-
-		public override string ToString()
-		{
-			return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w);
-		}
 	}
 
 	public struct Color
@@ -325,21 +310,6 @@ namespace UnityEngine
 			this.g = g;
 			this.b = b;
 			this.a = a;
-		}
-
-		public Color(float r, float g, float b) : this(r, g, b, 1)
-		{
-		}
-
-		public static Color white { get { return new Color(1, 1, 1, 1); } }
-		public static Color black { get { return new Color(0, 0, 0, 1); } }
-		public static Color clear { get { return new Color(0, 0, 0, 0); } }
-
-		// t is clamped to [0, 1].
-		public static Color Lerp(Color a, Color b, float t)
-		{
-			t = Mathf.Clamp01(t);
-			return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
 		}
 
 		public override string ToString()
@@ -406,17 +376,6 @@ namespace UnityEngine
 		public Vector3 direction
 		{
 			get { return dir; }
-			set { dir = value.normalized; }
-		}
-
-		public Vector3 GetPoint(float distance)
-		{
-			return origin + dir * distance;
-		}
-
-		public override string ToString()
-		{
-			return "Origin: " + origin + ", Dir: " + dir;
 		}
 	}
 

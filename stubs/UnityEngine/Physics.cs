@@ -155,7 +155,6 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Collider collider;
-		public Vector3 point;
 		public float distance;
 
 		public Transform transform
@@ -345,7 +344,6 @@ namespace UnityEngine
 				if (c.Bounds(out min, out max) && Enters(ray, min, max, out t) && t <= distance) {
 					RaycastHit hit = new RaycastHit();
 					hit.collider = c;
-					hit.point = ray.GetPoint(t);
 					hit.distance = t;
 					hits.Add(hit);
 				}

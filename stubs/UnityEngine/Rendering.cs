@@ -17,7 +17,6 @@ namespace UnityEngine {
 				}
 				return own;
 			}
-			set { own = value; }
 		}
 
 		internal override void CopyExtra (Component source) {
@@ -29,19 +28,15 @@ namespace UnityEngine {
 	public class Material : Object {
 
 		public Color color = new Color(1, 1, 1, 1);
-		public Dictionary<string, Color> colors = new Dictionary<string, Color>();
-		public Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
 		public Dictionary<string, Vector2> textureOffsets = new Dictionary<string, Vector2>();
 
 		public void SetColor (string propertyName, Color value) {
-			colors[propertyName] = value;
 			if (propertyName == "_Color") {
 				color = value;
 			}
 		}
 
 		public void SetTexture (string propertyName, Texture value) {
-			textures[propertyName] = value;
 		}
 
 		public void SetTextureOffset (string propertyName, Vector2 value) {
@@ -52,8 +47,6 @@ namespace UnityEngine {
 			Material m = new Material();
 			m.name = name;
 			m.color = color;
-			m.colors = new Dictionary<string, Color>(colors);
-			m.textures = new Dictionary<string, Texture>(textures);
 			m.textureOffsets = new Dictionary<string, Vector2>(textureOffsets);
 			return m;
 		}
@@ -74,10 +67,7 @@ namespace UnityEngine {
 
 	public class ParticleEmitter : Component {
 
-		public int emitted;		// particles emitted by Emit() so far
-
 		public void Emit () {
-			emitted++;
 		}
 	}
 

@@ -31,7 +31,5 @@ namespace UnityEngine {
 
 	// A 3D text; only held by the scripts, never drawn here.
 	public class TextMesh : Component {
-
-		public string text = "";
 	}
 }
