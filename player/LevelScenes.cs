@@ -15,8 +15,6 @@ public static class LevelScenes {
 		bool boss = !flappy && level == SaveScript.levelCount[act - 1];
 
 		Kit.Common();
-		// The UI (its click blocker and buttons are boxes) stays clear of the track.
-		Kit.UI.transform.position = new Vector3(0, 0, -1000);
 		Prefabs();
 		Make(boss ? "ZZPlayGlobal_exec" : "ZZPlayGlobal_theme", null, 0, 0, 0);
 
