@@ -39,4 +39,24 @@ public static class Game {
 		GameObject go = GameObject.Find(name);
 		return go != null ? go.GetComponent<T>() : null;
 	}
+
+	// A save written by a first start, then the given keys changed; returns its file.
+	public static string SaveWith (params (string key, int value)[] keys) {
+		Start("Credits");
+		foreach ((string key, int value) in keys) {
+			PlayerPrefs.SetInt(key, value);
+		}
+		PlayerPrefs.Save();
+		return EngineHost.PrefsPath;
+	}
+
+	public static string Label (string name) {
+		return Find<UILabel>(name).text;
+	}
+
+	// The level started by its Fire button, then frames more.
+	public static void Fired (string level, int frames) {
+		Start(level);
+		Run("frames 2", "click Fire", "frames " + frames);
+	}
 }

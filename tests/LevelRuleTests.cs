@@ -6,16 +6,6 @@ using Xunit;
 
 public class LevelRuleTests {
 
-	// A save written by a first start, then the given keys changed; returns its file.
-	static string Save (params (string key, int value)[] keys) {
-		Game.Start("Credits");
-		foreach ((string key, int value) in keys) {
-			PlayerPrefs.SetInt(key, value);
-		}
-		PlayerPrefs.Save();
-		return EngineHost.PrefsPath;
-	}
-
 	// Starts the level on the save, gives it these counts and runs frames for Objectives (and a boss)
 	// to judge.
 	static Objectives Play (string level, string prefs, int common, int vip, int breaks) {
@@ -47,7 +37,7 @@ public class LevelRuleTests {
 
 	[Fact]
 	public void MetQuotasGiveSilverAndOnlyTheNewestLevelUnlocksTheNext () {
-		string prefs = Save(("unlockCount0", 5));
+		string prefs = Game.SaveWith(("unlockCount0", 5));
 		Objectives goals = Play("Act1_3", prefs, 2, 1, 1);
 		Assert.True(goals.met);
 		Assert.False(goals.maxed);
@@ -63,7 +53,7 @@ public class LevelRuleTests {
 
 	[Fact]
 	public void MaxCountsGiveGoldThatALaterSilverRunKeeps () {
-		string prefs = Save();
+		string prefs = Game.SaveWith();
 		// the level holds 4 common, 2 vip and 3 breakables
 		Objectives goals = Play("Act1_1", prefs, 4, 2, 3);
 		Assert.True(goals.maxed);
@@ -80,20 +70,20 @@ public class LevelRuleTests {
 
 	[Fact]
 	public void LastLevelOfAnActOpensTheNextActOnce () {
-		string prefs = Save();
+		string prefs = Game.SaveWith();
 		Play("Act1_10", prefs, 20, 0, 3);
 		Assert.Equal(1, PlayerPrefs.GetInt("unlockCount1"));
 		Assert.Equal(1, PlayerPrefs.GetInt("currentZone"));
 		Assert.Equal(1, PlayerPrefs.GetInt("unlockCount0"));
 
 		// already open further: neither the act's unlocks nor the current act move
-		prefs = Save(("unlockCount1", 4), ("currentZone", 1));
+		prefs = Game.SaveWith(("unlockCount1", 4), ("currentZone", 1));
 		Play("Act1_10", prefs, 20, 0, 3);
 		Assert.Equal(4, PlayerPrefs.GetInt("unlockCount1"));
 		Assert.Equal(1, PlayerPrefs.GetInt("currentZone"));
 
 		// the last act has no next one
-		prefs = Save(("unlockCount3", 8), ("currentZone", 3));
+		prefs = Game.SaveWith(("unlockCount3", 8), ("currentZone", 3));
 		Play("Act4_8", prefs, 0, 1, 2);
 		Assert.Equal(3, PlayerPrefs.GetInt("levelScore3_7"));
 		Assert.Equal(8, PlayerPrefs.GetInt("unlockCount3"));
@@ -102,7 +92,7 @@ public class LevelRuleTests {
 
 	[Fact]
 	public void FlappyLevelKeepsItsBestKillCountAsTheQuota () {
-		string prefs = Save(("flappyBestScore", 5));
+		string prefs = Game.SaveWith(("flappyBestScore", 5));
 		Objectives goals = Play("Fly1_0", prefs, 3, 0, 0);
 		Assert.Equal(5, goals.commonQuota);
 		Assert.Equal(5, PlayerPrefs.GetInt("flappyBestScore"));

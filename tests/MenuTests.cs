@@ -6,20 +6,6 @@ using Xunit;
 
 public class MenuTests {
 
-	// A save written by a first start, then the given keys changed; returns its file.
-	public static string SaveWith (params (string key, int value)[] keys) {
-		Game.Start("Credits");
-		foreach ((string key, int value) in keys) {
-			PlayerPrefs.SetInt(key, value);
-		}
-		PlayerPrefs.Save();
-		return EngineHost.PrefsPath;
-	}
-
-	public static string Label (string name) {
-		return Game.Find<UILabel>(name).text;
-	}
-
 	// The level buttons of an act's grid, in order (the grid may be hidden).
 	public static Transform[] Items (int act) {
 		System.Collections.Generic.List<Transform> items = new System.Collections.Generic.List<Transform>();
@@ -48,7 +34,7 @@ public class MenuTests {
 		Assert.True(SaveScript.kidBlood);
 		Assert.Equal(1, SaveScript.unlockCount[0]);
 		Game.Run("click Options");
-		Assert.Equal("On", Label("BloodOption"));
+		Assert.Equal("On", Game.Label("BloodOption"));
 	}
 
 	[Fact]
@@ -63,7 +49,7 @@ public class MenuTests {
 
 	[Fact]
 	public void Job03_MainMenuButtonsLoadScenesOrQuitAndTheSavedMuteApplies () {
-		string path = SaveWith(("audioEnabled", 0));
+		string path = Game.SaveWith(("audioEnabled", 0));
 		Game.Start("MainMenu", path);
 		Assert.Equal(0, AudioListener.volume);
 		Assert.Contains("scene: Credits", Game.Run("click Credits"));
@@ -100,18 +86,18 @@ public class MenuTests {
 	public void Job05_OptionsToggleShowAndSaveAndDefaultsRestore () {
 		Game.Start("MainMenu");
 		Game.Run("click Options", "click BloodOption", "click AudioOption", "click ThugOption");
-		Assert.Equal("On", Label("BloodOption"));
-		Assert.Equal("Off", Label("AudioOption"));
-		Assert.Equal("On", Label("ThugOption"));
+		Assert.Equal("On", Game.Label("BloodOption"));
+		Assert.Equal("Off", Game.Label("AudioOption"));
+		Assert.Equal("On", Game.Label("ThugOption"));
 		Assert.Equal(0, AudioListener.volume);
 		Assert.Equal(1, PlayerPrefs.GetInt("kidBlood"));
 		Assert.Equal(0, PlayerPrefs.GetInt("audioEnabled"));
 		Assert.Equal(1, PlayerPrefs.GetInt("thugMode"));
 
 		Game.Run("click DefaultOption");
-		Assert.Equal("Off", Label("BloodOption"));
-		Assert.Equal("On", Label("AudioOption"));
-		Assert.Equal("Off", Label("ThugOption"));
+		Assert.Equal("Off", Game.Label("BloodOption"));
+		Assert.Equal("On", Game.Label("AudioOption"));
+		Assert.Equal("Off", Game.Label("ThugOption"));
 		Assert.Equal(1, AudioListener.volume);
 		Assert.Equal(0, PlayerPrefs.GetInt("kidBlood"));
 		Assert.Equal(1, PlayerPrefs.GetInt("audioEnabled"));
@@ -134,7 +120,7 @@ public class MenuTests {
 	public void Job07_ABoundKeyIsSavedAndWorksInALevel () {
 		Game.Start("MainMenu");
 		Game.Run("click Controls", "click PauseKey", "key Q");
-		Assert.Equal("Q", Label("PauseKey"));
+		Assert.Equal("Q", Game.Label("PauseKey"));
 		Assert.Equal((int)KeyCode.Q, PlayerPrefs.GetInt("pause"));
 
 		Game.Run("load Act1_1", "key Space", "frames 30", "key Q");
@@ -144,7 +130,7 @@ public class MenuTests {
 
 	[Fact]
 	public void Job08_LevelSelectShowsTheSaveAndLoadsAnUnlockedLevel () {
-		string path = SaveWith(("unlockCount0", 2), ("levelScore0_0", 3));
+		string path = Game.SaveWith(("unlockCount0", 2), ("levelScore0_0", 3));
 		Game.Start("LevelSelect", path);
 		Game.Run("click ActLabel1");
 		Transform[] items = Items(1);
@@ -181,19 +167,19 @@ public class MenuTests {
 		Assert.True(Active("ClickBlocker"));
 
 		Game.Run("load Act1_1_briefing", "key Space");
-		Assert.Equal("Pilot", Label("BriefingPage(Clone)/Title"));
+		Assert.Equal("Pilot", Game.Label("BriefingPage(Clone)/Title"));
 	}
 
 	[Fact]
 	public void Job10_BriefingPagesThenTheLevel () {
 		Game.Start("Act1_1_briefing");
-		Assert.Equal("Handler", Label("BriefingPage(Clone)/Title"));
-		Assert.StartsWith("Evening.", Label("BriefingPage(Clone)/Text"));
+		Assert.Equal("Handler", Game.Label("BriefingPage(Clone)/Title"));
+		Assert.StartsWith("Evening.", Game.Label("BriefingPage(Clone)/Text"));
 		Game.Run("click Next", "frames 30");
-		Assert.Equal("Pilot", Label("BriefingPage(Clone)/Title"));
+		Assert.Equal("Pilot", Game.Label("BriefingPage(Clone)/Title"));
 		Assert.Contains("(organ2,", Game.Screen());
 		Game.Run("click Next", "click Next");
-		Assert.Equal("Good luck.", Label("BriefingPage(Clone)/Text"));
+		Assert.Equal("Good luck.", Game.Label("BriefingPage(Clone)/Text"));
 		Assert.Contains("scene: Act1_1", Game.Run("click Next"));
 	}
 

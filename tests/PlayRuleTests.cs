@@ -14,15 +14,6 @@ public class PlayRuleTests {
 		get { return Game.Find<HUDController>("GUIContainer"); }
 	}
 
-	static string Label (string name) {
-		return Game.Find<UILabel>(name).text;
-	}
-
-	static void Fired (string level, int frames) {
-		Game.Start(level);
-		Game.Run("frames 2", "click Fire", "frames " + frames);
-	}
-
 	// Steps a frame at a time until the condition holds (at most limit frames).
 	static void Until (System.Func<bool> condition, int limit) {
 		for (int i = 0; i < limit && !condition(); i++) {
@@ -36,59 +27,59 @@ public class PlayRuleTests {
 	[Fact]
 	public void TimeRunningOutShowsTheLowTimeLabelThenEndsTheRunWithTime () {
 		// steered to x -2, clear of every person, breakable, pickup and wall
-		Fired("Act1_1", 130);
+		Game.Fired("Act1_1", 130);
 		Game.Run("hold LeftArrow", "frames 40", "release LeftArrow", "frames 540");
 		Assert.Equal(-2f, Fpc.transform.position.x, 1);
 		float t = Fpc.timeRemaining;
 		Assert.InRange(t, 1f, 3f);
-		string low = Label("TimerLowText");
+		string low = Game.Label("TimerLowText");
 		Assert.Equal(4, low.Length);
 		Assert.InRange(float.Parse(low, System.Globalization.CultureInfo.InvariantCulture), t - 0.011f, t);
 		Assert.False(Fpc.IsDead());
 
 		Until(() => Fpc.IsDead(), 200);
 		Game.Run("frames 1");
-		Assert.Equal("time", Label("DeathReasonLabel"));
-		Assert.Equal("0", Label("TimerText"));
+		Assert.Equal("time", Game.Label("DeathReasonLabel"));
+		Assert.Equal("0", Game.Label("TimerText"));
 		Assert.Null(GameObject.Find("TimerLowText"));
 		Assert.Equal(0, Game.Find<PlayerCamera>("MainCamera").mode);
 		Game.Run("frames 200");
-		Assert.Equal("Level failed", Label("ResultTitle"));
+		Assert.Equal("Level failed", Game.Label("ResultTitle"));
 		Assert.False(Game.Find<UIButton>("Result_Continue").isEnabled);
 	}
 
 	[Fact]
 	public void StoppingAtAWallEndsTheRunOnlyAfterTheHaltDuration () {
-		Fired("Act1_1", 2);
+		Game.Fired("Act1_1", 2);
 		Game.Run("hold LeftArrow");
 		Until(() => Fpc.rigidbody.velocity.z < 5f, 600);
 		Game.Run("frames 50");
 		Assert.False(Fpc.IsDead());
 		Game.Run("frames 20");
 		Assert.True(Fpc.IsDead());
-		Assert.Equal("stopped", Label("DeathReasonLabel"));
+		Assert.Equal("stopped", Game.Label("DeathReasonLabel"));
 		Assert.Equal(0, Game.Find<PlayerCamera>("MainCamera").mode);
 	}
 
 	[Fact]
 	public void TouchingTheGroundCrashesTheCraft () {
-		Fired("Act1_1", 200);
+		Game.Fired("Act1_1", 200);
 		Assert.False(Fpc.audio.isPlaying);
 		Fpc.transform.position = new Vector3(0, 0.14f, Fpc.transform.position.z);
 		Game.Run("frames 1");
 		Assert.True(Fpc.IsDead());
 		Assert.True(Fpc.audio.isPlaying);
-		Assert.Equal("grounded", Label("DeathReasonLabel"));
+		Assert.Equal("grounded", Game.Label("DeathReasonLabel"));
 		Assert.Equal(0, Game.Find<PlayerCamera>("MainCamera").mode);
 	}
 
 	[Fact]
 	public void AnInnocentEndsTheRunWithAnOrbitAndOnlyRestartLeadsOn () {
-		Fired("Act1_1", 2);
+		Game.Fired("Act1_1", 2);
 		Game.Run("hold RightArrow");
 		Until(() => Fpc.IsDead(), 600);
 		Game.Run("release RightArrow");
-		Assert.Equal("innocent", Label("DeathReasonLabel"));
+		Assert.Equal("innocent", Game.Label("DeathReasonLabel"));
 		PlayerCamera cam = Game.Find<PlayerCamera>("MainCamera");
 		Assert.Equal(1, cam.mode);
 		Assert.Equal(0.2f, Time.timeScale, 3);
@@ -97,7 +88,7 @@ public class PlayRuleTests {
 		Assert.False(Hud.resultPanel.activeSelf);
 		Game.Run("frames 150");
 		Assert.True(Hud.resultPanel.activeSelf);
-		Assert.Equal("Level failed", Label("ResultTitle"));
+		Assert.Equal("Level failed", Game.Label("ResultTitle"));
 		Assert.False(Game.Find<UIButton>("Result_Continue").isEnabled);
 		Assert.Contains("scene: Act1_1", Game.Run("click Result_Restart"));
 		Assert.True(Hud.objectivePanel.activeSelf);
@@ -105,20 +96,20 @@ public class PlayRuleTests {
 
 	[Fact]
 	public void MaxingTheObjectivesEndsTheRunAndWaitsLongerForAGoldResult () {
-		Fired("Act1_1", 200);
+		Game.Fired("Act1_1", 200);
 		Objectives goals = GameObject.FindGameObjectWithTag("CrossLevelObjects").GetComponent<Objectives>();
 		goals.commonKills = goals.commonMax;
 		goals.vipKills = goals.vipMax;
 		goals.breakKills = goals.breakMax;
 		Game.Run("frames 2");
 		Assert.True(Fpc.IsDead());
-		Assert.Equal("maxed", Label("DeathReasonLabel"));
+		Assert.Equal("maxed", Game.Label("DeathReasonLabel"));
 		Assert.Equal(1, Game.Find<PlayerCamera>("MainCamera").mode);
 		Game.Run("frames 300");
 		Assert.False(Hud.resultPanel.activeSelf);
 		Game.Run("frames 100");
 		Assert.True(Hud.resultPanel.activeSelf);
-		Assert.Equal("Level complete", Label("ResultTitle"));
+		Assert.Equal("Level complete", Game.Label("ResultTitle"));
 		Assert.Equal(Hud.goldStar, Game.Find<UISprite>("Result_Star").color);
 	}
 
@@ -127,7 +118,7 @@ public class PlayRuleTests {
 	// A motor from 0 to 1 limit-units, built and started in a running level as a Tripper starts
 	// one; each frame moves it a thirtieth of the way.
 	static Transform StartedMotor (string type, string endAction) {
-		Fired("Act1_1", 200);
+		Game.Fired("Act1_1", 200);
 		GameObject go = new GameObject("TestMotor");
 		GameObject container = new GameObject("MovingContainer");
 		container.transform.parent = go.transform;
@@ -193,8 +184,8 @@ public class PlayRuleTests {
 	[InlineData("Act3_9", "Act4_1")]
 	[InlineData("Act4_8", "Credits_briefing")]
 	public void ContinueAfterAnActsLastLevelLoadsTheNextActOrTheCredits (string level, string next) {
-		Fired(level, 1300);
-		Assert.Equal("Level complete", Label("ResultTitle"));
+		Game.Fired(level, 1300);
+		Assert.Equal("Level complete", Game.Label("ResultTitle"));
 		Assert.Contains("scene: " + next, Game.Run("click Result_Continue"));
 		Assert.Equal(next, Application.loadedLevelName);
 	}

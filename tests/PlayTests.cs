@@ -17,18 +17,8 @@ public class PlayTests {
 		get { return Game.Find<HUDController>("GUIContainer"); }
 	}
 
-	static string Label (string name) {
-		return Game.Find<UILabel>(name).text;
-	}
-
 	static bool Playing (string name) {
 		return GameObject.Find(name).audio.isPlaying;
-	}
-
-	// Act1_1 started by the Fire button; frames more after it.
-	static void Fired (int frames) {
-		Game.Start("Act1_1");
-		Game.Run("frames 2", "click Fire", "frames " + frames);
 	}
 
 	[Fact]
@@ -59,7 +49,7 @@ public class PlayTests {
 
 	[Fact]
 	public void Job13_CraftFliesForwardHoversAndSteersToTheLaneEdge () {
-		Fired(200);
+		Game.Fired("Act1_1", 200);
 		Vector3 v = Fpc.rigidbody.velocity;
 		Assert.Equal(20f, v.z, 1);
 		Assert.InRange(Fpc.transform.position.y, 0.5f, 1.7f);
@@ -98,7 +88,7 @@ public class PlayTests {
 
 	[Fact]
 	public void Job17_HittingPeopleScoresWithTimeAndAPedEndsTheRun () {
-		Fired(240);
+		Game.Fired("Act1_1", 240);
 		Assert.Equal(1, Goals.commonKills);
 		Assert.Equal(1, Fpc.points);
 		Assert.NotNull(GameObject.Find("Person_Ragdoll(Clone)"));
@@ -107,13 +97,13 @@ public class PlayTests {
 
 		Game.Run("hold RightArrow", "frames 220");
 		Assert.True(Fpc.IsDead());
-		Assert.Equal("innocent", Label("DeathReasonLabel"));
+		Assert.Equal("innocent", Game.Label("DeathReasonLabel"));
 		Assert.Equal(1, Goals.commonKills);
 	}
 
 	[Fact]
 	public void Job18_ABreakableScoresAndABombBurnsTheCraft () {
-		Fired(310);
+		Game.Fired("Act1_1", 310);
 		Assert.Equal(1, Goals.breakKills);
 		Assert.NotNull(GameObject.Find("BreakParticles(Clone)"));
 		Assert.False(Fpc.IsDead());
@@ -124,12 +114,12 @@ public class PlayTests {
 		Assert.NotNull(GameObject.Find("Pop(Clone)"));
 		Assert.False(Fpc.renderer.enabled);
 		Assert.True(GameObject.Find("FlamerScreenEffect").activeSelf);
-		Assert.Equal("", Label("DeathReasonLabel"));
+		Assert.Equal("", Game.Label("DeathReasonLabel"));
 	}
 
 	[Fact]
 	public void Job19_BoosterLifterFlamerAndFlipperActOnTheCraft () {
-		Fired(350);
+		Game.Fired("Act1_1", 350);
 		Assert.Equal(20f, Fpc.rigidbody.velocity.z, 1);
 		Game.Run("frames 60");
 		Assert.True(Fpc.rigidbody.velocity.z > 35f);
@@ -154,7 +144,7 @@ public class PlayTests {
 
 	[Fact]
 	public void Job20_TheTripperStartsTheMotorsAndTheThrower () {
-		Fired(2);
+		Game.Fired("Act1_1", 2);
 		EngineHost.Seed(3);
 		Game.Run("frames 600");
 		Transform thrower = GameObject.Find("ThrowerMotor(Clone)/MovingContainer").transform;
@@ -175,7 +165,7 @@ public class PlayTests {
 
 	[Fact]
 	public void Job21_SelectSlowsTimeOnAFullChargeThenItDrainsAndRefills () {
-		Fired(650);
+		Game.Fired("Act1_1", 650);
 		Assert.Equal(4f, Fpc.GetSlowmoCharge(), 3);
 		Game.Run("key Space");
 		Assert.True(Fpc.IsSlowmo());
@@ -192,10 +182,10 @@ public class PlayTests {
 
 	[Fact]
 	public void Job22_HudShowsTheTimerInHundredthsTheKillsAndTheGauge () {
-		Fired(250);
+		Game.Fired("Act1_1", 250);
 		float t = Fpc.timeRemaining;
-		Assert.Equal(((int)t).ToString(), Label("TimerText"));
-		Assert.Equal(((int)((t - (int)t) * 100)).ToString("00"), Label("TimerTextMilli"));
+		Assert.Equal(((int)t).ToString(), Game.Label("TimerText"));
+		Assert.Equal(((int)((t - (int)t) * 100)).ToString("00"), Game.Label("TimerTextMilli"));
 		System.Collections.Generic.List<string> counts = new System.Collections.Generic.List<string>();
 		foreach (Transform thumb in GameObject.Find("PointsGrid").transform) {
 			counts.Add(thumb.Find("Count").GetComponent<UILabel>().text);
@@ -209,7 +199,7 @@ public class PlayTests {
 
 	[Fact]
 	public void Job23_PauseFreezesPlayAndItsMenuResumesRestartsOrLeaves () {
-		Fired(200);
+		Game.Fired("Act1_1", 200);
 		Assert.True(Playing("Wall(Clone)"));
 		Game.Run("key Escape");
 		Assert.True(Hud.pausePanel.activeSelf);
@@ -238,17 +228,17 @@ public class PlayTests {
 
 	[Fact]
 	public void Job24_TheEndTriggerShowsTheResultsAndContinueLoadsTheNextLevel () {
-		Fired(900);
+		Game.Fired("Act1_1", 900);
 		Assert.True(Fpc.IsDead());
-		Assert.Equal("end", Label("DeathReasonLabel"));
+		Assert.Equal("end", Game.Label("DeathReasonLabel"));
 		PlayerCamera cam = Game.Find<PlayerCamera>("MainCamera");
 		Assert.False(cam.isFollowing);
 		Assert.Equal(0, cam.mode);
 		Game.Run("frames 200");
 		Assert.True(Hud.resultPanel.activeSelf);
 		Assert.False(Hud.hudPanel.activeSelf);
-		Assert.Equal("Level complete", Label("ResultTitle"));
-		Assert.Equal("The quota is met.", Label("ResultDescription"));
+		Assert.Equal("Level complete", Game.Label("ResultTitle"));
+		Assert.Equal("The quota is met.", Game.Label("ResultDescription"));
 		Assert.Contains("ResultGrid/Thumb(Clone)/Count: 3/2", Game.Screen());
 		Assert.Equal(Hud.noStar, Game.Find<UISprite>("Result_Star").color);
 		Assert.True(Game.Find<UIButton>("Result_Continue").isEnabled);

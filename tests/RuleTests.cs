@@ -106,7 +106,7 @@ public class RuleTests {
 	[InlineData("KSTTKSKS", new[] { 1, 0, 0, 0 }, 0)]
 	[InlineData("KSTTSTK", null, 2)]
 	public void OptionSequencesSetProgressAndReloadOrDoNothing (string sequence, int[] unlocks, int zone) {
-		string path = MenuTests.SaveWith(("unlockCount0", 10), ("unlockCount1", 5), ("unlockCount2", 3),
+		string path = Game.SaveWith(("unlockCount0", 10), ("unlockCount1", 5), ("unlockCount2", 3),
 			("unlockCount3", 2), ("currentZone", 2));
 		Game.Start("MainMenu", path);
 		List<string> clicks = new List<string> { "click Options" };
@@ -193,7 +193,7 @@ public class RuleTests {
 	// Each act's grid: its levels, the open ones from unlockCount, gold only for a score of 3.
 	[Fact]
 	public void LevelGridsTakeLocksAndGoldStarsFromTheSave () {
-		string path = MenuTests.SaveWith(("unlockCount0", 10), ("unlockCount1", 2), ("levelScore0_9", 3),
+		string path = Game.SaveWith(("unlockCount0", 10), ("unlockCount1", 2), ("levelScore0_9", 3),
 			("levelScore1_0", 2), ("levelScore1_1", 3));
 		Game.Start("LevelSelect", path);
 		Game.Run("click ActLabel2");

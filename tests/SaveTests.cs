@@ -32,7 +32,7 @@ public class SaveTests {
 		Assert.True(SaveScript.audioEnabled);
 		Assert.Equal(1, PlayerPrefs.GetInt("hasSave"));
 		Game.Run("click Options");
-		Assert.Equal(blood ? "On" : "Off", MenuTests.Label("BloodOption"));
+		Assert.Equal(blood ? "On" : "Off", Game.Label("BloodOption"));
 	}
 
 	[Fact]
@@ -45,9 +45,9 @@ public class SaveTests {
 
 		Game.Start("MainMenu", path);
 		Game.Run("click Controls", "frames 1");
-		Assert.Equal("A", MenuTests.Label("LeftKey"));
-		Assert.Equal("D", MenuTests.Label("RightKey"));
-		Assert.Equal("<SPACE to set>", MenuTests.Label("FireKey"));
+		Assert.Equal("A", Game.Label("LeftKey"));
+		Assert.Equal("D", Game.Label("RightKey"));
+		Assert.Equal("<SPACE to set>", Game.Label("FireKey"));
 		Assert.Equal(KeyCode.A, Game.Find<InputProbe>("GlobalScripts(Clone)").left_alt);
 	}
 
@@ -56,8 +56,8 @@ public class SaveTests {
 		Game.Start("MainMenu");
 		Game.Run("click Controls", "click FireKey", "key F", "click ResetKey", "key R");
 		Game.Run("click ResetControls");
-		Assert.Equal("<SPACE to set>", MenuTests.Label("FireKey"));
-		Assert.Equal("<SPACE to set>", MenuTests.Label("ResetKey"));
+		Assert.Equal("<SPACE to set>", Game.Label("FireKey"));
+		Assert.Equal("<SPACE to set>", Game.Label("ResetKey"));
 		Assert.Equal(0, PlayerPrefs.GetInt("select"));
 		Assert.Equal(0, PlayerPrefs.GetInt("reset"));
 		Assert.Equal((KeyCode)0, Game.Find<InputProbe>("GlobalScripts(Clone)").select_alt);
@@ -68,10 +68,10 @@ public class SaveTests {
 	public void AKeyLabelChosenByKeysBindsTheNextKey () {
 		Game.Start("MainMenu");
 		Game.Run("click Controls", "key DownArrow", "key Space");
-		Assert.Equal("...press anything...", MenuTests.Label("ResetKey"));
-		Assert.Equal("<SPACE to set>", MenuTests.Label("FireKey"));
+		Assert.Equal("...press anything...", Game.Label("ResetKey"));
+		Assert.Equal("<SPACE to set>", Game.Label("FireKey"));
 		Game.Run("key G");
-		Assert.Equal("G", MenuTests.Label("ResetKey"));
+		Assert.Equal("G", Game.Label("ResetKey"));
 		Assert.Equal((int)KeyCode.G, PlayerPrefs.GetInt("reset"));
 	}
 }
