@@ -42,11 +42,12 @@ public static class Commands {
 		string command = a[0].ToLowerInvariant();
 		switch (command) {
 		case "load":
-			if (!Application.CanStreamedLevelBeLoaded(a[1])) {
-				output.WriteLine("no scene " + a[1]);
+			string scene = string.Join(" ", a, 1, a.Length - 1);	// "Leaderboard Level"
+			if (!Application.CanStreamedLevelBeLoaded(scene)) {
+				output.WriteLine("no scene " + scene);
 				return true;
 			}
-			Application.LoadLevel(a[1]);
+			Application.LoadLevel(scene);
 			EngineHost.Step();
 			return true;
 		case "frames":

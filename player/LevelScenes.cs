@@ -1,5 +1,5 @@
 // Builds the level scenes as the scene files held them: every ActZ_N (the last of each act its boss
-// level, infinite) and the flappy level Fly1_0. Only the objects the scripts look up, with blank
+// level, infinite) and the flappy level, the "Leaderboard Level". Only the objects the scripts look up, with blank
 // placeholder art.
 using UnityEngine;
 
@@ -9,9 +9,10 @@ public static class LevelScenes {
 	static GameObject thumb, ragdoll, blood, flowers, pop, breakFx, crate, bomb, enclosure;
 
 	public static void Build (string sceneName) {
-		bool flappy = sceneName.StartsWith("Fly");
-		int act = sceneName[3] - '0';
-		int level = int.Parse(sceneName.Substring(sceneName.IndexOf('_') + 1));
+		// the flappy level's name holds no act or level number
+		bool flappy = sceneName == "Leaderboard Level";
+		int act = flappy ? 1 : sceneName[3] - '0';
+		int level = flappy ? 0 : int.Parse(sceneName.Substring(sceneName.IndexOf('_') + 1));
 		bool boss = !flappy && level == SaveScript.levelCount[act - 1];
 
 		Kit.Common();

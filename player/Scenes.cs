@@ -16,7 +16,7 @@ public static class Scenes {
 				Level("Act" + z + "_" + n);
 			}
 		}
-		Level("Fly1_0");
+		Level("Leaderboard Level");
 	}
 
 	static void Level (string name) {

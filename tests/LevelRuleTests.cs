@@ -93,7 +93,7 @@ public class LevelRuleTests {
 	[Fact]
 	public void FlappyLevelKeepsItsBestKillCountAsTheQuota () {
 		string prefs = Game.SaveWith(("flappyBestScore", 5));
-		Objectives goals = Play("Fly1_0", prefs, 3, 0, 0);
+		Objectives goals = Play("Leaderboard Level", prefs, 3, 0, 0);
 		Assert.Equal(5, goals.commonQuota);
 		Assert.Equal(5, PlayerPrefs.GetInt("flappyBestScore"));
 		Assert.False(goals.met);

@@ -56,6 +56,8 @@ public class MenuTests {
 		Assert.Contains("scene: MainMenu", Game.Run("click MainMenu_Credits"));
 		Assert.Contains("scene: LevelSelect", Game.Run("click Play"));
 		Game.Run("load MainMenu");
+		Assert.Contains("scene: Leaderboard Level", Game.Run("click Leaderboard"));
+		Game.Run("load MainMenu");
 		Assert.Contains("quit", Game.Run("click Quit"));
 		Assert.True(EngineHost.QuitRequested);
 	}
