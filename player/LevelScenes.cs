@@ -146,10 +146,14 @@ public static class LevelScenes {
 		pause.cam = guiCamera;
 		pause.hudPanel = hudPanel;
 		Kit.Label("PauseTitle", pausePanel, "Paused");
-		Kit.Chain(Kit.Button("Pause_Resume", pausePanel, pause, "PauseButtonClicked", "Resume").gameObject,
-			Kit.Button("Pause_Restart", pausePanel, pause, "PauseButtonClicked", "Restart").gameObject,
-			Kit.Button("Pause_MainMenu", pausePanel, pause, "PauseButtonClicked", "Main menu").gameObject);
-		Make("PauseMenuTemp", pausePanel, 0, 0, 0);
+		UIButtonKeys resume = Kit.Button("Pause_Resume", pausePanel, pause, "PauseButtonClicked", "Resume").GetComponent<UIButtonKeys>();
+		GameObject restart = Kit.Button("Pause_Restart", pausePanel, pause, "PauseButtonClicked", "Restart").gameObject;
+		UIButtonKeys leave = Kit.Button("Pause_MainMenu", pausePanel, pause, "PauseButtonClicked", "Main menu").GetComponent<UIButtonKeys>();
+		Kit.Chain(resume.gameObject, restart, leave.gameObject);
+		// where key navigation starts, as MainMenuTemp on the main menu
+		UIButtonKeys temp = Kit.Button("PauseMenuTemp", pausePanel, null, null).GetComponent<UIButtonKeys>();
+		temp.selectOnDown = temp.selectOnRight = temp.selectOnClick = resume;
+		temp.selectOnUp = temp.selectOnLeft = leave;
 		pausePanel.SetActive(false);
 
 		GameObject resultPanel = Make("ResultPanel", root, 0, 0, 0);

@@ -211,7 +211,10 @@ public class PlayTests {
 		Game.Run("frames 60");
 		Assert.Equal(z, Fpc.transform.position.z);
 
-		Game.Run("click Pause_Resume", "frames 2");
+		// a fire button selects where key navigation starts; the first arrow leads to Resume
+		Game.Run("key LeftControl", "key DownArrow");
+		Assert.Equal("Pause_Resume", UICamera.selectedObject.name);
+		Game.Run("key Space", "frames 2");
 		Assert.False(Hud.pausePanel.activeSelf);
 		Assert.True(Hud.hudPanel.activeSelf);
 		Assert.Equal(1f, Time.timeScale);
