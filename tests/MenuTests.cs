@@ -197,9 +197,15 @@ public class MenuTests {
 		Game.Run("frames 300");
 		Assert.Equal(1f, music.volume);
 
+		// the same track plays on; a new one fades in
+		Game.Run("load LevelSelect");
+		Assert.Equal(1f, music.volume);
 		Game.Run("load Credits");
 		Assert.True(music.isPlaying);
 		Assert.Equal("exec", music.clip.name);
+		float start = music.volume;
+		Game.Run("frames 30");
+		Assert.InRange(start, 0f, music.volume - 0.01f);
 		Game.Run("load DeleteSave");
 		Assert.False(music.isPlaying);
 	}

@@ -1,10 +1,22 @@
-// Stand-in for the engine's audio: AudioSource (plays until stopped or paused; nothing is heard),
-// AudioClip (a blank named placeholder) and AudioListener (the master volume).
+// Stand-in for the engine's audio: AudioSource (plays until stopped, paused or given another clip;
+// nothing is heard), AudioClip (a blank named placeholder) and AudioListener (the master volume).
 namespace UnityEngine {
 
 	public class AudioSource : Behaviour {
 
-		public AudioClip clip;
+		AudioClip current;
+
+		// a different clip stops the source
+		public AudioClip clip {
+			get { return current; }
+			set {
+				if (value != current) {
+					playing = false;
+				}
+				current = value;
+			}
+		}
+
 		public float volume = 1;
 		public float pitch = 1;
 		public bool loop;
