@@ -104,14 +104,19 @@ public static class Commands {
 		case "enclose":
 			GameObject editor = GameObject.FindGameObjectWithTag("EditorScript");
 			LevelConverter lc = editor != null ? editor.GetComponent<LevelConverter>() : null;
-			if (lc == null) {
-				output.WriteLine("no EditorScript object with a LevelConverter here");
-			} else if (command == "convert") {
-				lc.ConvertLevel();
-			} else if (command == "unconvert") {
-				lc.RemoveConvertedLevel();
-			} else {
-				lc.CreateEnclosure();
+			try {
+				if (lc == null) {
+					output.WriteLine("no EditorScript object with a LevelConverter here");
+				} else if (command == "convert") {
+					lc.ConvertLevel();
+				} else if (command == "unconvert") {
+					lc.RemoveConvertedLevel();
+				} else {
+					lc.CreateEnclosure();
+				}
+			} catch (Exception e) {
+				// logged as the engine logs a script's exception
+				Debug.Log("Exception: " + e);
 			}
 			return true;
 		}

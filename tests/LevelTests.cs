@@ -104,6 +104,9 @@ public class LevelTests {
 		Assert.Equal(75f, enclosures.Find("Enclosure1").position.z);
 		Assert.True(enclosures.Find("Enclosure3").gameObject.activeSelf);
 		Assert.False(enclosures.Find("Enclosure4").gameObject.activeSelf);
+
+		// the script fails on a level already converted; the player logs it and reads on
+		Assert.Contains("scene: Act1_1", Game.Run("convert", "show"));
 	}
 
 	[Fact]
