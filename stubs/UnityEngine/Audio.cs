@@ -38,6 +38,10 @@ namespace UnityEngine {
 			playing = false;
 		}
 
+		internal override void CopyExtra (Component source) {
+			current = ((AudioSource)source).current;
+		}
+
 		internal override void EngineAwake () {
 			if (playOnAwake && enabled) {
 				Play();
