@@ -544,8 +544,8 @@ public static class LevelScenes {
 		Kit.Prefab(thumb);
 
 		ragdoll = Make("Person_Ragdoll", null, 0, 0, 0);
+		Kit.Audio(ragdoll, "splat");	// before the script, whose RequireComponent would add an empty one
 		ragdoll.AddComponent<RagdollScript>();
-		Kit.Audio(ragdoll, "splat");
 		Skeleton(ragdoll).AddComponent<Rigidbody>();
 		Kit.Prefab(ragdoll);
 

@@ -91,7 +91,7 @@ public class PlayTests {
 		Game.Fired("Act1_1", 240);
 		Assert.Equal(1, Goals.commonKills);
 		Assert.Equal(1, Fpc.points);
-		Assert.NotNull(GameObject.Find("Person_Ragdoll(Clone)"));
+		Assert.Contains("Person_Ragdoll(Clone)(splat,", Game.Screen());
 		// without the bonus the time left and the time flown add up to the 12 s given
 		Assert.True(Fpc.timeRemaining + Fpc.elapsedTime > 12.5f);
 
