@@ -5,6 +5,7 @@
 // scripts have started) and the scene's name is printed; a quit is printed too.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -209,9 +210,11 @@ public static class Commands {
 		}
 	}
 
-	// Transform, active state and every component's public fields and properties.
+	// Transform, active state and every component's public fields and properties (a material's
+// colour and texture offsets).
 	static void Inspect (string name, int nth, TextWriter output) {
-		GameObject go = Find(name, true, nth) ?? Find(name, false, nth);
+		// an active object, else its active copy (a converted level's), else an inactive one
+		GameObject go = Find(name, true, nth) ?? Find(name + "(Clone)", true, nth) ?? Find(name, false, nth);
 		if (go == null) {
 			output.WriteLine("no object " + name);
 			return;
@@ -254,6 +257,15 @@ public static class Commands {
 		UnityEngine.Object obj = value as UnityEngine.Object;
 		if (obj is Component || obj is GameObject) {
 			return obj ? obj.name : "null (destroyed)";
+		}
+		Material mat = obj as Material;
+		if (mat != null) {
+			string text = "Material " + mat.name + " color=" + mat.color;
+			foreach (KeyValuePair<string, Vector2> offset in mat.textureOffsets) {
+				text += " " + offset.Key + "=(" + offset.Value.x.ToString("0.###", CultureInfo.InvariantCulture)
+					+ ", " + offset.Value.y.ToString("0.###", CultureInfo.InvariantCulture) + ")";
+			}
+			return text;
 		}
 		if (obj != null) {
 			return obj.GetType().Name + " " + obj.name;

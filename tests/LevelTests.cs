@@ -245,7 +245,11 @@ public class LevelTests {
 	[Fact]
 	public void Job32_CameraShadowBillboardAnchorsAndViewportFollowTheirTargets () {
 		Game.Start("Act1_1");
-		Game.Run("key Space", "frames 400");
+		// the scrolling sign moves its texture, as inspect shows
+		string sign = Game.Run("key Space", "frames 30", "inspect ScrollingSign");
+		Assert.Contains("_MainTex=(0, -", sign);
+		Assert.NotEqual(sign, Game.Run("frames 1", "inspect ScrollingSign"));
+		Game.Run("frames 369");
 		Vector3 p = Player().position;
 		Assert.True(p.z > 50);
 		Vector3 cam = One("MainCamera").transform.position;
@@ -259,9 +263,7 @@ public class LevelTests {
 		Vector3 toward = (new Vector3(0, 0, 3) - board.position).normalized;
 		Assert.True(Vector3.Dot(board.forward, toward) > 0.999f);
 
-		// the scrolling sign has moved its texture
-		Material sign = Game.Find<Renderer>("ScrollingSign(Clone)").material;
-		Assert.True(sign.textureOffsets["_MainTex"].y < 0);
+		Assert.Contains("color=" + Game.Find<Renderer>("Shadow").material.color, Game.Run("inspect Shadow"));
 
 		// the viewport camera covers the box between its corners (ortho size 1 on 800x600)
 		Camera view = Game.Find<Camera>("ViewportCamera");
