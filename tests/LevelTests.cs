@@ -263,6 +263,7 @@ public class LevelTests {
 		Vector3 toward = (new Vector3(0, 0, 3) - board.position).normalized;
 		Assert.True(Vector3.Dot(board.forward, toward) > 0.999f);
 
+		// the shadow's fading colour, as inspect shows
 		Assert.Contains("color=" + Game.Find<Renderer>("Shadow").material.color, Game.Run("inspect Shadow"));
 
 		// the viewport camera covers the box between its corners (ortho size 1 on 800x600)
