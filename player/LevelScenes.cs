@@ -321,13 +321,15 @@ public static class LevelScenes {
 				new[] { "hazard", "people" }, new[] { "break" }, new[] { "hazard" }, new[] { "people" } };
 		} else if (act == 2) {
 			editor.AddComponent<Boss_Tony2>();
-			phases = new string[][] { new[] { "boost" }, new[] { "boost" }, new[] { "boost" }, new[] { "boost", "hazard" } };
+			// no person in the chunks: the car's are the only ones this boss counts
+			phases = new string[][] { new[] { "boost" }, new[] { "boost" }, new[] { "boost" }, new[] { "boost", "obstacles" } };
 		} else if (act == 3) {
 			editor.AddComponent<Boss_Money>();
 			phases = new string[][] { new[] { "boost" }, new[] { "boost", "boost" } };
 		} else {
 			editor.AddComponent<Boss_Final>();
-			phases = new string[][] { new[] { "boost" }, new[] { "break" }, new[] { "break" }, new[] { "boost" } };
+			// breakables off the centre line: this boss counts only the two a craft steers to
+			phases = new string[][] { new[] { "boost" }, new[] { "sidebreak" }, new[] { "sidebreak" }, new[] { "boost" } };
 		}
 
 		GameObject markers = Make("Markers", lvl, 0, 0, 0);
@@ -351,18 +353,21 @@ public static class LevelScenes {
 			Person(objectives, "common", 0, z + 25);
 			Person(objectives, "common", 0, z + 40);
 			Pickup<Booster>(powers, "Booster", 0, z + 32);
-		} else if (kind == "break") {
+		} else if (kind == "break" || kind == "sidebreak") {
 			Pickup<Booster>(powers, "Booster", 0, z + 10);
-			Breakable(objectives, "breakable", 0, z + 25);
+			Breakable(objectives, "breakable", kind == "break" ? 0 : 4, z + 25);
 			Pickup<Booster>(powers, "Booster", 0, z + 40);
 		} else if (kind == "boost") {
 			Pickup<Booster>(powers, "Booster", 0, z + 5);
 			Pickup<Booster>(powers, "Booster", 0, z + 20);
 			Pickup<Booster>(powers, "Booster", 0, z + 35);
 		} else {
+			// a hazard or, without its person, obstacles
 			Wall(Part(lvl, "Obstacles"), -4, z + 20);
 			Flamer(powers, 4, z + 30);
-			Person(objectives, "common", 0, z + 25);
+			if (kind == "hazard") {
+				Person(objectives, "common", 0, z + 25);
+			}
 			Pickup<Booster>(powers, "Booster", 0, z + 40);
 		}
 		Pickup<Lifter>(powers, "Lifter", 0, z + 17);
@@ -396,7 +401,11 @@ public static class LevelScenes {
 			Make("FlamerContainer", column, 0, 3, 0).AddComponent<Renderer>();
 			Thrower(column, 3, false).throwPosition = new Vector3(0, 2, -2);
 		}
-		Make("Shield", tank.transform.Find("Column2").gameObject, 0, 1.5f, -2).AddComponent<Renderer>();
+		// a solid box around the people, so the vip is out of reach until BreakShield sinks it
+		// below the ground
+		GameObject shield = Make("Shield", tank.transform.Find("Column2").gameObject, 0, 1.5f, 5);
+		shield.AddComponent<Renderer>();
+		Box(shield, 5, 4, 5, 0, 0, 0, false);
 	}
 
 	// Section-wide set dressing: a scrolling sign and a billboard beside the track.

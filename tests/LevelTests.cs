@@ -161,6 +161,10 @@ public class LevelTests {
 		Objectives goals = Goals();
 		Assert.Equal(2, goals.commonKills);
 		Assert.Equal(1, goals.vipKills);
+		// the car's people are the only ones, as the boss counts exactly two common kills
+		foreach (GameObject person in GameObject.FindGameObjectsWithTag("PersonContainer")) {
+			Assert.Same(car, person.transform.parent);
+		}
 		Assert.True(goals.bossMaxed);
 		Assert.Equal("Level complete", Title());
 		Assert.Equal(3, PlayerPrefs.GetInt("levelScore1_9"));
@@ -190,7 +194,8 @@ public class LevelTests {
 		Game.Start("Act4_8");
 		EngineHost.Seed(9);
 		Transform tank = One("ZZZFleeingCar").transform;
-		Game.Run("key Space");
+		// steered to the breakables, which stand off the centre line
+		Game.Run("key Space", "hold RightArrow");
 		// wait for the first pick: two lanes marked, one left open
 		int open = -1, lit = 0;
 		for (int f = 0; f < 600 && lit == 0; f++) {
@@ -213,12 +218,26 @@ public class LevelTests {
 			Assert.True(i == open ? traps[i].localPosition.y < -3.49f : traps[i].localPosition.y > -3.49f, "trap " + i + " open " + open);
 		}
 
-		Game.Run("frames 1100");
-		Assert.Equal(2, Goals().breakKills);
+		// the first break starts the throwers; back on the centre line the shield guards the vip
+		BreakThenFlyStraight(1);
 		Assert.True(tank.Find("Column1").GetComponent<ObjectThrower>().isEnabled);
+		Assert.Equal(0, Goals().vipKills);
+
+		// the second lowers it; flown straight no third breakable is taken
+		Game.Run("hold RightArrow");
+		BreakThenFlyStraight(2);
 		Assert.Null(tank.Find("Column2/Shield"));
-		Assert.True(Goals().bossMaxed);
+		Assert.Equal(2, Goals().breakKills);
+		Assert.Equal(1, Goals().vipKills);
 		Assert.Equal("Level complete", Title());
+	}
+
+	// Holds right until that many breaks, then steers back to the centre line and flies on.
+	static void BreakThenFlyStraight (int breaks) {
+		for (int f = 0; f < 900 && Goals().breakKills < breaks; f++) {
+			Game.Run("frames 1");
+		}
+		Game.Run("release RightArrow", "hold LeftArrow", "frames 54", "release LeftArrow", "frames 700");
 	}
 
 	[Fact]

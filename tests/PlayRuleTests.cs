@@ -184,7 +184,13 @@ public class PlayRuleTests {
 	[InlineData("Act3_9", "Act4_1")]
 	[InlineData("Act4_8", "Credits_briefing")]
 	public void ContinueAfterAnActsLastLevelLoadsTheNextActOrTheCredits (string level, string next) {
-		Game.Fired(level, 1300);
+		Game.Fired(level, 2);
+		// the quotas of the level or its boss met, then the level flown to its end
+		Objectives goals = Game.Find<Objectives>("CrossLevelObjects");
+		goals.commonKills = 2;
+		goals.vipKills = 1;
+		goals.breakKills = 2;
+		Game.Run("frames 1300");
 		Assert.Equal("Level complete", Game.Label("ResultTitle"));
 		Assert.Contains("scene: " + next, Game.Run("click Result_Continue"));
 		Assert.Equal(next, Application.loadedLevelName);
