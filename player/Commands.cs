@@ -211,7 +211,7 @@ public static class Commands {
 	}
 
 	// Transform, active state and every component's public fields and properties (a material's
-// colour and texture offsets).
+	// colour and texture offsets).
 	static void Inspect (string name, int nth, TextWriter output) {
 		// an active object, else its active copy (a converted level's), else an inactive one
 		GameObject go = Find(name, true, nth) ?? Find(name + "(Clone)", true, nth) ?? Find(name, false, nth);

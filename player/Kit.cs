@@ -64,6 +64,14 @@ public static class Kit {
 		return sw;
 	}
 
+	// A button with no handler where key navigation starts: Down, Right and a click go to first,
+	// Up and Left to last.
+	public static void StartButton (string name, GameObject parent, UIButtonKeys first, UIButtonKeys last) {
+		UIButtonKeys keys = Button(name, parent, null, null).GetComponent<UIButtonKeys>();
+		keys.selectOnDown = keys.selectOnRight = keys.selectOnClick = first;
+		keys.selectOnUp = keys.selectOnLeft = last;
+	}
+
 	// Links buttons top to bottom for the arrow keys (up/down, and left/right too), wrapping.
 	public static void Chain (params GameObject[] items) {
 		for (int i = 0; i < items.Length; i++) {

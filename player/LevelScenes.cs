@@ -1,6 +1,6 @@
 // Builds the level scenes as the scene files held them: every ActZ_N (the last of each act its boss
-// level, infinite) and the flappy level, the "Leaderboard Level". Only the objects the scripts look up, with blank
-// placeholder art.
+// level, infinite) and the flappy level, the "Leaderboard Level". Only the objects the scripts look
+// up, with blank placeholder art.
 using UnityEngine;
 
 public static class LevelScenes {
@@ -150,10 +150,7 @@ public static class LevelScenes {
 		GameObject restart = Kit.Button("Pause_Restart", pausePanel, pause, "PauseButtonClicked", "Restart").gameObject;
 		UIButtonKeys leave = Kit.Button("Pause_MainMenu", pausePanel, pause, "PauseButtonClicked", "Main menu").GetComponent<UIButtonKeys>();
 		Kit.Chain(resume.gameObject, restart, leave.gameObject);
-		// where key navigation starts, as MainMenuTemp on the main menu
-		UIButtonKeys temp = Kit.Button("PauseMenuTemp", pausePanel, null, null).GetComponent<UIButtonKeys>();
-		temp.selectOnDown = temp.selectOnRight = temp.selectOnClick = resume;
-		temp.selectOnUp = temp.selectOnLeft = leave;
+		Kit.StartButton("PauseMenuTemp", pausePanel, resume, leave);
 		pausePanel.SetActive(false);
 
 		GameObject resultPanel = Make("ResultPanel", root, 0, 0, 0);

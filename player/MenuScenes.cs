@@ -73,10 +73,7 @@ public static class MenuScenes {
 			GameObject board = Kit.Button("Leaderboard", panel, menu, "MenuClicked", "Leaderboard").gameObject;
 			GameObject quit = Kit.Button("Quit", panel, menu, "MenuClicked", "Quit").gameObject;
 			Kit.Chain(play.gameObject, opt.gameObject, ctl.gameObject, credits, board, quit);
-			GameObject temp = Kit.Button("MainMenuTemp", panel, null, null).gameObject;
-			UIButtonKeys tk = temp.GetComponent<UIButtonKeys>();
-			tk.selectOnDown = tk.selectOnRight = tk.selectOnClick = play.GetComponent<UIButtonKeys>();
-			tk.selectOnUp = tk.selectOnLeft = quit.GetComponent<UIButtonKeys>();
+			Kit.StartButton("MainMenuTemp", panel, play.GetComponent<UIButtonKeys>(), quit.GetComponent<UIButtonKeys>());
 		}
 	}
 
@@ -124,9 +121,7 @@ public static class MenuScenes {
 			labels[a].GetComponent<UIButtonKeys>().selectOnDown = labels[(a + 1) % 4].GetComponent<UIButtonKeys>();
 			labels[a].GetComponent<UIButtonKeys>().selectOnUp = labels[(a + 3) % 4].GetComponent<UIButtonKeys>();
 		}
-		GameObject temp = Kit.Button("LevelSelectTemp", Kit.UI, null, null).gameObject;
-		UIButtonKeys tk = temp.GetComponent<UIButtonKeys>();
-		tk.selectOnDown = tk.selectOnRight = tk.selectOnClick = labels[0].GetComponent<UIButtonKeys>();
+		Kit.StartButton("LevelSelectTemp", Kit.UI, labels[0].GetComponent<UIButtonKeys>(), null);
 		Switch back = Kit.SwitchButton("Back", Kit.UI, "Back");
 		back.gameObject.tag = "BackButton";
 		back.load = "MainMenu";
