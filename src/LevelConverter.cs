@@ -65,7 +65,7 @@ public class LevelConverter : MonoBehaviour {
 			}
 		}
 
-		targetInd = new int[20];
+		targetInd = new int[trippers.Length];
 		for (int i = 0; i < targetInd.Length; i++)
 		{
 			targetInd[i] = 0;

@@ -174,6 +174,29 @@ public class LevelRuleTests {
 	}
 
 	[Fact]
+	public void ConversionPointsEachOfTwentyOneTrippersAtTheConvertedTargets () {
+		Game.Start("Act1_1");
+		Game.Run("unconvert");
+		LevelConverter lc = Converter();
+		GameObject tripper = lc.levelContainer.transform.Find("MovingObstacles/Tripper").gameObject;
+		for (int i = 0; i < 20; i++) {
+			((GameObject)Object.Instantiate(tripper)).transform.parent = tripper.transform.parent;
+		}
+		Game.Run("convert");
+		Assert.False(lc.levelContainer.activeSelf);
+		// the trippers (z 240) land in section 4, their motors (z 270-280) in section 5
+		int count = 0;
+		foreach (Transform t in lc.sects[4].transform) {
+			Tripper trip = t.GetComponent<Tripper>();
+			if (trip != null) {
+				count++;
+				Assert.All(trip.targets, target => Assert.Equal(lc.sects[5].transform, target.transform.parent));
+			}
+		}
+		Assert.Equal(21, count);
+	}
+
+	[Fact]
 	public void ConversionCountsTheFixedLevelsSectionsAndObjectivesAfresh () {
 		Game.Start("Act1_1");
 		Objectives goals = Game.Find<Objectives>("CrossLevelObjects");
