@@ -269,16 +269,19 @@ public class LevelConverter : MonoBehaviour {
 		foreach(Transform obj in container.transform)
 		{
 			Vector3 pos = obj.position;
-			// Only the last marker in a section counts, since later ones overwrite markerArr.
+			// One marker counts per section; a phase marker outranks a chunk marker there.
 			int sectionInd = (int)(pos.z / sspacing);
 
 			Debug.Log ("looping: " + sectionInd);
-			if(obj.name == "PhaseMarker")
+			if(obj.name == "PhaseMarker" && markerArr[sectionInd] != 1)
 			{
+				if(markerArr[sectionInd] == 0)
+				{
+					size2++;
+				}
 				markerArr[sectionInd] = 1;
 				size++;
-				size2++;
-			} else if (obj.name == "ChunkMarker")
+			} else if (obj.name == "ChunkMarker" && markerArr[sectionInd] == 0)
 			{
 				// A phase marker also starts a chunk, so size2 counts both kinds.
 				markerArr[sectionInd] = 2;

@@ -165,6 +165,10 @@ public class LevelRuleTests {
 		Assert.Equal("PhaseMarker", markers[8].name);
 		Object.DestroyImmediate(markers[2]);
 		Object.DestroyImmediate(markers[8]);
+		// a chunk marker in phase 1's section starts no chunk of its own and loses no phase
+		GameObject extra = new GameObject("ChunkMarker");
+		extra.transform.parent = markers[0].transform.parent;
+		extra.transform.position = new Vector3(0, 0, 60);
 		Game.Run("convert");
 		Assert.Equal(9, lc.sects.Length);
 		Assert.Equal(new[] { 0, 1, 3, 4, 5, 6, 7 }, lc.chunks);
