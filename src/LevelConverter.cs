@@ -327,7 +327,7 @@ public class LevelConverter : MonoBehaviour {
 				chunks[cind] = i;
 				Debug.Log (cind + " | " + pind);
 				Debug.Log("ChunkMarker: " + cind + "=" + chunks[cind] + "|" + pind + "=" +
-				          phases[pind-1]);
+				          (pind > 0 ? phases[pind-1] : -1));
 				cind++;
 			}
 		}
