@@ -179,9 +179,9 @@ public class LevelGen : MonoBehaviour
 	{
 		Vector3 v = new Vector3(0,0, espacing + eind + (keepCount-1)*espacing);
 
-		if(eind > backCount)
+		if(eind >= backCount)
 		{
-			Destroy(enclosures[eind-1]);
+			Destroy(enclosures[eind-backCount]);
 		}
 
 		if(eind+keepCount < enclosures.Length)
