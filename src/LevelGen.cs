@@ -86,6 +86,7 @@ public class LevelGen : MonoBehaviour
 					if(converter.infiniGen)
 					{
 						Destroy(destroyQueue.Dequeue());
+						uniqueQueue.Dequeue();
 					}
 					else
 					{
