@@ -100,9 +100,7 @@ public static class MenuScenes {
 		Kit.Sprite("Star", item, "star");
 		Kit.Prefab(item);
 
-		// On the wide panel: it hides itself once the grids are filled, and LevelSelectOrientation
-		// shows the panel again on a wide screen.
-		LevelSelect ls = wide.AddComponent<LevelSelect>();
+		LevelSelect ls = Kit.Make("LevelSelect", Kit.UI).AddComponent<LevelSelect>();
 		ls.listItem = item;
 		ls.noStar = new Color(0.3f, 0.3f, 0.3f, 1);
 		ls.goldStar = new Color(1, 0.8f, 0, 1);

@@ -183,9 +183,6 @@ public class LevelSelect : MonoBehaviour {
 
 			ConnectItems(lvlList, currentIndex); 			
 		}
-
-		// The builder object hides itself once all grids are filled.
-		this.gameObject.SetActive(false); 
 	}
 
 	/// <summary>

@@ -231,5 +231,8 @@ public class RuleTests {
 		Assert.True(MenuTests.Active("Acts/Act2"));
 		Assert.False(MenuTests.Active("Acts/Act1"));
 		Assert.Equal("scroll_bar_fg", Game.Find<UISprite>("ActLabel2/ActLabelBG").spriteName);
+		// the same on a tall screen, where the wide panel is hidden
+		Game.Run("screen 600 800", "key UpArrow");
+		Assert.True(MenuTests.Active("Acts/Act1"));
 	}
 }
