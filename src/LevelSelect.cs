@@ -238,13 +238,12 @@ public class LevelSelect : MonoBehaviour {
 		GameObject go = null;
 
 		Transform ct = UICamera.lastHit.transform;
-		// selectedObject is read before the null check, so a null selection throws here.
-		Transform ct2 = UICamera.selectedObject.transform;
+		Transform ct2 = UICamera.selectedObject != null ? UICamera.selectedObject.transform : null;
 
 		if(ct2 != null){
 			 go = ct2.gameObject;
 		}
-		else if(!ct.name.Equals("ClickBlocker")){
+		else if(ct != null && !ct.name.Equals("ClickBlocker")){
 			if(ct != null){
 				go = ct.gameObject;
 			}
@@ -341,7 +340,7 @@ public class LevelSelect : MonoBehaviour {
 	public void LevelItemClicked()
 	{
 		Transform ct = UICamera.lastHit.transform;
-		Transform ct2 = UICamera.selectedObject.transform;
+		Transform ct2 = UICamera.selectedObject != null ? UICamera.selectedObject.transform : null;
 
 		if(ct2 != null){
 			if(ct2.tag.Equals("LevelListItem")){

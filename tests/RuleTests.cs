@@ -235,4 +235,18 @@ public class RuleTests {
 		Game.Run("screen 600 800", "key UpArrow");
 		Assert.True(MenuTests.Active("Acts/Act1"));
 	}
+
+	// With nothing selected a click takes the last hit: an act label shows its grid, an item loads.
+	[Fact]
+	public void WithNothingSelectedAClickTakesTheLastHit () {
+		Game.Start("LevelSelect");
+		LevelSelect ls = Game.Find<LevelSelect>("LevelSelect");
+		UICamera.lastHit.collider = GameObject.Find("ActLabel3").GetComponent<Collider>();
+		UICamera.selectedObject = null;
+		ls.ActClicked();
+		Assert.True(MenuTests.Active("Acts/Act3"));
+		UICamera.lastHit.collider = MenuTests.Items(1)[0].GetComponent<Collider>();
+		ls.LevelItemClicked();
+		Assert.Contains("scene: Act1_1_briefing", Game.Run("frames 1"));
+	}
 }
