@@ -44,10 +44,10 @@ public class Briefing : MonoBehaviour
             if( line.Length > 0 ) {
                 char first = line[ 0 ];
                 if( !first.Equals( '/' ) ) {
-                    // The next slot is added only when another line follows a "-" entry, so a
-                    // trailing "-" adds no blank page. "~" and "{" lines after a "-" therefore
-                    // mark the following page.
-                    if( newText ) {
+                    // The next slot is added only when a line of the next page follows a "-"
+                    // entry, so a trailing "-" or its plain and ">" lines add no blank page. "~"
+                    // and "{" lines after a "-" therefore mark the following page.
+                    if( newText && "=%-~{".IndexOf( first ) >= 0 ) {
                         briefingList.Add( string.Empty );
                         spriteList.Add( string.Empty );
                         nameList.Add( string.Empty );
@@ -55,10 +55,12 @@ public class Briefing : MonoBehaviour
 						skipList.Add(false);
                         newText = false;
                     }
-                    // Written on every line, so the "-" line stores the name and sprite set by
-                    // earlier "=" and "%" lines.
-                    nameList[ textIndex ] = currentName;
-                    spriteList[ textIndex ] = currentSprite;
+                    // Written on every line with a slot, so the "-" line stores the name and
+                    // sprite set by earlier "=" and "%" lines.
+                    if( textIndex < nameList.Count ) {
+                        nameList[ textIndex ] = currentName;
+                        spriteList[ textIndex ] = currentSprite;
+                    }
                     switch( first ) {
                     case '#':
                         // Defaults are applied only after parsing, so the last "#" or "@" line

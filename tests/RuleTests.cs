@@ -53,6 +53,15 @@ public class RuleTests {
 		Assert.Contains("scene: Act1_1", Game.Run("click Skip"));
 	}
 
+	// Plain lines after the last page go on with it and add no page after it.
+	[Fact]
+	public void TheLastPagesPlainLinesAddNoPage () {
+		Game.Start("Credits_briefing");
+		Game.Run("click Next", "click Next");
+		Assert.Equal("Thank you for playing.\nSee you on the next job.", Page("Text"));
+		Assert.Contains("scene: Credits", Game.Run("click Next"));
+	}
+
 	// ~ before the first page cues the music at once.
 	[Fact]
 	public void AMusicCueBeforeTheFirstPagePlaysAtStart () {
