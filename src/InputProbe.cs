@@ -163,7 +163,7 @@ public class InputProbe : MonoBehaviour {
 				// check if any arbitrary UI is selected; activate onclick for the said UI or send command to continue button for activation
 				if(UICamera.selectedObject != null && UICamera.selectedObject.activeInHierarchy && UICamera.selectedObject != clickBlocker) {
 					
-					UICamera.selectedObject.GetComponent<UIButton>().SendMessage ("OnClick");
+					UICamera.selectedObject.SendMessage ("OnClick");
 
 				}
 				else if(continueButton != null) {
@@ -176,7 +176,7 @@ public class InputProbe : MonoBehaviour {
 			
 		    }
 			
-			if (Input.GetButtonDown ("Reset") || Input.GetButtonDown ("Pause") || Input.GetKeyDown(reset_alt)) {
+			if (Input.GetButtonDown ("Reset") || Input.GetButtonDown ("Pause") || Input.GetKeyDown(reset_alt) || Input.GetKeyDown(pause_alt)) {
 			
 				GameObject [] backButtons = GameObject.FindGameObjectsWithTag("BackButton");
 				
