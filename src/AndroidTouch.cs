@@ -212,7 +212,7 @@ public class AndroidTouch : MonoBehaviour {
 			{
 				// Once cancelled, the tap stays cancelled even if the finger moves back toward
 				// tapStart.
-				if (Mathf.Abs(t.position.x - tapStart.x) > maxDragForTap || Mathf.Abs(t.position.y - tapStart.y) > 100f)
+				if (Mathf.Abs(t.position.x - tapStart.x) > maxDragForTap || Mathf.Abs(t.position.y - tapStart.y) > maxDragForTap)
 				{
 					isTapping = false;
 				}
