@@ -83,7 +83,7 @@ public class GUI_HUD_Positioner : MonoBehaviour {
 
 		//size of overall (only adjusts width to not go beyond original image size)
 		float hudwidth = Mathf.Clamp(speedInset.width * Screen.width / defaultRes.x, 0, 64);
-		float hudheight = Mathf.Clamp(speedInset.height * Screen.width / defaultRes.y, 0, 10);
+		float hudheight = Mathf.Clamp(speedInset.height * Screen.height / defaultRes.y, 0, 10);
 		speedGui.pixelInset = new Rect(
 			speedGui.pixelInset.x,
 			speedGui.pixelInset.y,
