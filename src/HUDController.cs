@@ -264,12 +264,10 @@ public class HUDController : GUIController {
 		int time_int = (int)time;
 		
 		string time_string = time_int.ToString ();
-		// This takes the fractional seconds as text, for example 0.4567 becomes "0.4567", and
-		// characters 2 and 3 ("45") serve as hundredths.
-		string milli_string = (time - time_int).ToString ();
+		// This takes the fractional seconds, without sign, as text with eight decimals, for example
+		// 0.4567 becomes "0.45670000", and characters 2 and 3 ("45") serve as hundredths.
+		string milli_string = Mathf.Abs (time - time_int).ToString ("0.00000000");
 		
-		// Short forms such as "0" or "0.5" fall back to "00"; a fraction written in exponent form
-		// would give the wrong digits.
 		if (milli_string.Length > 4) {
 			milli_string = milli_string.ToString ().Substring (2, 2);
 		} else {
