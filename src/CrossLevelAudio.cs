@@ -102,10 +102,11 @@ public class CrossLevelAudio : MonoBehaviour {
 
 	IEnumerator FadeMusicIn(float time) {
 		float t = 0f;
+		float start = Time.realtimeSinceStartup;
 		while (t < time) {
 			// With time 8, after 4 seconds the volume is half of maxVolume.
 			audio.volume = t / time * maxVolume;
-			t += Time.fixedDeltaTime;
+			t = Time.realtimeSinceStartup - start;
 			yield return null;
 		}
 		audio.volume = maxVolume;

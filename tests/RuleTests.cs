@@ -94,7 +94,7 @@ public class RuleTests {
 	public void MusicStoppedByAMarkerlessSceneRestartsWithAFreshFade () {
 		Game.Start("Credits");
 		AudioSource music = Game.Find<AudioSource>("GlobalScripts(Clone)");
-		Game.Run("frames 450");
+		Game.Run("frames 490");
 		Assert.Equal(1f, music.volume);
 		Game.Run("load DeleteSave", "frames 5");
 		Assert.False(music.isPlaying);
