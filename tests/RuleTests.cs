@@ -53,6 +53,15 @@ public class RuleTests {
 		Assert.Contains("scene: Act1_1", Game.Run("click Skip"));
 	}
 
+	// Plain lines after the last page go on with it and add no page after it.
+	[Fact]
+	public void TheLastPagesPlainLinesAddNoPage () {
+		Game.Start("Credits_briefing");
+		Game.Run("click Next", "click Next");
+		Assert.Equal("Thank you for playing.\nSee you on the next job.", Page("Text"));
+		Assert.Contains("scene: Credits", Game.Run("click Next"));
+	}
+
 	// ~ before the first page cues the music at once.
 	[Fact]
 	public void AMusicCueBeforeTheFirstPagePlaysAtStart () {
@@ -85,7 +94,7 @@ public class RuleTests {
 	public void MusicStoppedByAMarkerlessSceneRestartsWithAFreshFade () {
 		Game.Start("Credits");
 		AudioSource music = Game.Find<AudioSource>("GlobalScripts(Clone)");
-		Game.Run("frames 450");
+		Game.Run("frames 490");
 		Assert.Equal(1f, music.volume);
 		Game.Run("load DeleteSave", "frames 5");
 		Assert.False(music.isPlaying);
@@ -231,5 +240,22 @@ public class RuleTests {
 		Assert.True(MenuTests.Active("Acts/Act2"));
 		Assert.False(MenuTests.Active("Acts/Act1"));
 		Assert.Equal("scroll_bar_fg", Game.Find<UISprite>("ActLabel2/ActLabelBG").spriteName);
+		// the same on a tall screen, where the wide panel is hidden
+		Game.Run("screen 600 800", "key UpArrow");
+		Assert.True(MenuTests.Active("Acts/Act1"));
+	}
+
+	// With nothing selected a click takes the last hit: an act label shows its grid, an item loads.
+	[Fact]
+	public void WithNothingSelectedAClickTakesTheLastHit () {
+		Game.Start("LevelSelect");
+		LevelSelect ls = Game.Find<LevelSelect>("LevelSelect");
+		UICamera.lastHit.collider = GameObject.Find("ActLabel3").GetComponent<Collider>();
+		UICamera.selectedObject = null;
+		ls.ActClicked();
+		Assert.True(MenuTests.Active("Acts/Act3"));
+		UICamera.lastHit.collider = MenuTests.Items(1)[0].GetComponent<Collider>();
+		ls.LevelItemClicked();
+		Assert.Contains("scene: Act1_1_briefing", Game.Run("frames 1"));
 	}
 }
