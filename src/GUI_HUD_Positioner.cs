@@ -95,7 +95,7 @@ public class GUI_HUD_Positioner : MonoBehaviour {
 		element.pixelInset = new Rect(
 			element.pixelInset.x,
 			element.pixelInset.y,
-			speedGui.pixelInset.width * speed / maxSpeed,
+			speedGui.pixelInset.width * Mathf.Clamp(speed / maxSpeed, 0f, 1f),
 			speedGui.pixelInset.height
 		);
 	}

@@ -291,9 +291,9 @@ public class LevelTests {
 		Assert.Equal(0.25f, view.rect.y, 3);
 		Assert.Equal(0.5f, view.orthographicSize, 3);
 
-		// the speed bar fills in proportion to forward speed (its 64 wide inset at full speed 40)
+		// the speed bar fills in proportion to forward speed (its 64 wide inset at full speed 40), no further
 		float speed = Player().GetComponent<Rigidbody>().velocity.z;
-		Assert.Equal(64 * speed / 40, Game.Find<GUITexture>("SpeedFill").pixelInset.width, 2);
+		Assert.Equal(64 * Mathf.Clamp(speed / 40, 0f, 1f), Game.Find<GUITexture>("SpeedFill").pixelInset.width, 2);
 
 		float gui = One("GUICamera").transform.position.x;
 		Assert.Equal(4f / 3, One("AnchorTR").transform.position.x - gui, 3);
