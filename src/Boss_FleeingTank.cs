@@ -160,7 +160,7 @@ public class Boss_FleeingTank : MonoBehaviour
 
 	void PickTraps()
 	{
-		if (trapPickTimeRemaining <= 0.0f)
+		if (trapPickTimeRemaining <= 0.0f && !trapsPicked)
 		{
 			int ranPick = Random.Range(0, 3);
 			// One reroll only, so the same open lane can still repeat.
@@ -184,7 +184,7 @@ public class Boss_FleeingTank : MonoBehaviour
 				}
 			}
 			// Traps rise 0.7 seconds after the indicators appear, which gives the player warning.
-			// The next pick can fire before a cycle ends, since the timer does not wait for it.
+			// The next pick waits until the raised traps are lowered again.
 			StartCoroutine(WaitThenStartTraps(0.7f));
 			trapPickTimeRemaining = trapPickTime;
 			prevRandPick = ranPick;

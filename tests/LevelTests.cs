@@ -232,6 +232,22 @@ public class LevelTests {
 		Assert.Equal("Level complete", Title());
 	}
 
+	[Fact]
+	public void Job30_ANewTrapPickWaitsUntilTheRaisedTrapsAreDown () {
+		Game.Start("Act4_8");
+		EngineHost.Seed(9);
+		Transform tank = One("ZZZFleeingCar").transform;
+		Game.Run("key Space");
+		// through several picks, the trap of each unmarked lane stays down
+		for (int f = 0; f < 600; f++) {
+			Game.Run("frames 1");
+			for (int i = 1; i <= 3; i++) {
+				bool marked = tank.Find("Column" + i + "/FlamerContainer").gameObject.activeSelf;
+				Assert.True(marked || tank.Find("Traps/Trap" + i).localPosition.y < -3f, "trap " + i + " frame " + f);
+			}
+		}
+	}
+
 	// Holds right until that many breaks, then steers back to the centre line and flies on.
 	static void BreakThenFlyStraight (int breaks) {
 		for (int f = 0; f < 900 && Goals().breakKills < breaks; f++) {
