@@ -295,14 +295,14 @@ public class FirstPersonController : MonoBehaviour
 	    if(isMoving) {
 
 			// Dropping below failSpeed starts the halt countdown; exceeding it again cancels it
-			// and refills haltTime.
+			// and refills haltTime, to 30% of haltDuration on flappy levels as in Start.
 			if(rigidbody.velocity.z < failSpeed && !isHalting) {
 				isHalting = true;
 			}
 			if(isHalting) {
 				if(rigidbody.velocity.z > failSpeed) {
 					isHalting = false;
-					haltTime = haltDuration;
+					haltTime = objectives.isFlappy ? 0.3f*haltDuration : haltDuration;
 				}
 			}
 

@@ -62,6 +62,18 @@ public class PlayRuleTests {
 	}
 
 	[Fact]
+	public void AFlappyHaltAfterRegainingSpeedGetsOnlyTheShortAllowanceAgain () {
+		Game.Fired("Leaderboard Level", 200);
+		foreach (float z in new[] { 2f, 20f, 2f }) {
+			Fpc.rigidbody.velocity = new Vector3(0, 0, z);
+			Game.Run("frames 10");
+		}
+		Game.Run("frames 15");
+		Assert.True(Fpc.IsDead());
+		Assert.Equal("stopped", Game.Label("DeathReasonLabel"));
+	}
+
+	[Fact]
 	public void TouchingTheGroundCrashesTheCraft () {
 		Game.Fired("Act1_1", 200);
 		Assert.False(Fpc.audio.isPlaying);
