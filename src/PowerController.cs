@@ -85,8 +85,8 @@ public class PowerController : MonoBehaviour {
 	
 	/// <summary>
 	/// Subtracts alternating on and off periods from fpc.elapsedTime, starting from startOn, until
-	/// the remainder is zero or less. The overshoot becomes the remaining time of the state reached
-	/// last.
+	/// the remainder is zero or less. The run is in the period subtracted last: the overshoot
+	/// becomes that state's remaining time, and the other state gets its full period.
 	/// </summary>
 	void CatchUp()
 	{
@@ -109,13 +109,15 @@ public class PowerController : MonoBehaviour {
 		
 		if (currIsOn == true)
 		{
-			onTimeRem = -elapsedTime;
-			isOn = currIsOn;
+			offTimeRem = -elapsedTime;
+			onTimeRem = onTime;
+			isOn = !currIsOn;
 		}
 		else
 		{
-			offTimeRem = -elapsedTime;
-			isOn = currIsOn;
+			onTimeRem = -elapsedTime;
+			offTimeRem = offTime;
+			isOn = !currIsOn;
 		}
 	}
 }

@@ -182,6 +182,24 @@ public class PlayRuleTests {
 		Assert.Equal(0, Facing(c));
 	}
 
+	// ---- PowerController ----
+
+	[Fact]
+	public void AFlamerShownLateKeepsTheLevelsPhaseWithoutAFlicker () {
+		Game.Fired("Act1_1", 200);
+		// shown 1.5 s into the run of 1 s on, 1 s off: half a second off left, then a full second on
+		Fpc.elapsedTime = 1.5f;
+		GameObject power = (GameObject)Object.Instantiate(GameObject.Find("FlamerPower(Clone)"));
+		ParticleSystem flame = power.transform.GetComponentInChildren<Flamer>().systems[0];
+		flame.enableEmission = true;
+		for (int f = 0; f < 80; f++) {
+			Game.Run("frames 1");
+			Assert.True(flame.enableEmission, "frame " + f);
+		}
+		Game.Run("frames 20");
+		Assert.False(flame.enableEmission);
+	}
+
 	// ---- where Continue leads ----
 
 	[Fact]
