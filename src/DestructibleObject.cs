@@ -100,7 +100,11 @@ public class DestructibleObject : MonoBehaviour {
 					{
 						if (!fpc.IsDead())
 						{
-							flamerBuildup.FlameUp(3f);
+							// Without an EffectCamera there is no heat effect, but the bomb still kills.
+							if (flamerBuildup != null)
+							{
+								flamerBuildup.FlameUp(3f);
+							}
 							bullet.PopFromFire();	
 						}
 						fpc.SetDead(true, 0, string.Empty);

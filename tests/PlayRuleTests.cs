@@ -86,6 +86,21 @@ public class PlayRuleTests {
 	}
 
 	[Fact]
+	public void ABombKillsTheCraftWhereNoEffectCameraIs () {
+		Game.Fired("Act1_1", 310);
+		Object.Destroy(GameObject.Find("EffectCamera"));
+		// the bomb set up again with no effect camera in the cross-level objects
+		Game.Run("frames 1");
+		GameObject bomb = GameObject.Find("Bomb(Clone)");
+		Object.Instantiate(bomb, bomb.transform.position, bomb.transform.rotation);
+		Object.Destroy(bomb);
+		Game.Run("frames 90", "hold LeftArrow", "frames 150");
+		Assert.True(Fpc.IsDead());
+		Assert.NotNull(GameObject.Find("Pop(Clone)"));
+		Assert.Equal("", Game.Label("DeathReasonLabel"));
+	}
+
+	[Fact]
 	public void AnInnocentEndsTheRunWithAnOrbitAndOnlyRestartLeadsOn () {
 		Game.Fired("Act1_1", 2);
 		Game.Run("hold RightArrow");
