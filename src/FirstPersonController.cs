@@ -212,16 +212,18 @@ public class FirstPersonController : MonoBehaviour
 		if(Input.GetButtonUp("Reset") || Input.GetKeyUp(inputProbe.reset_alt)) {
 			ResetLevel();
 		}
-		// Checked every unpaused frame, so SetDead repeats on each later frame.
-		if(objectives.maxed) {
+		// A run ends once: after death neither these checks nor the timer end it again.
+		if(objectives.maxed && !isDead) {
 			SetDead(true, 1, "maxed");
 		}
-		else if(objectives.finished) {
+		else if(objectives.finished && !isDead) {
 			SetDead(true, 1, string.Empty);
 		}
 
 		// The level timer runs in scaled time, so slow motion stretches it.
-		timeRemaining -= Time.deltaTime;
+		if(!isDead) {
+			timeRemaining -= Time.deltaTime;
+		}
 		if(timeRemaining < 0f) {
 			timeRemaining = 0f;
 			SetDead(true, 0, "time");
@@ -229,7 +231,7 @@ public class FirstPersonController : MonoBehaviour
 
 		if(isHalting) {
 			haltTime-=Time.deltaTime;
-			if(isHalting && haltTime<=0f) {
+			if(isHalting && haltTime<=0f && !isDead) {
 				SetDead(true, 0, "stopped");
 			}
 		}

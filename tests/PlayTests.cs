@@ -237,7 +237,10 @@ public class PlayTests {
 		PlayerCamera cam = Game.Find<PlayerCamera>("MainCamera");
 		Assert.False(cam.isFollowing);
 		Assert.Equal(0, cam.mode);
+		// the finished run's timer stops, so it can't run out into a second ending
+		float t = Fpc.timeRemaining;
 		Game.Run("frames 200");
+		Assert.Equal(t, Fpc.timeRemaining);
 		Assert.True(Hud.resultPanel.activeSelf);
 		Assert.False(Hud.hudPanel.activeSelf);
 		Assert.Equal("Level complete", Game.Label("ResultTitle"));
