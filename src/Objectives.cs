@@ -218,7 +218,6 @@ public class Objectives : MonoBehaviour
 	public int GetLevelScore()
 	{
 		
-		// This indexes by SaveScript.currentZone, not by this level's zone.
-		return SaveScript.levelScore[SaveScript.currentZone, levelNum-1];
+		return SaveScript.levelScore[zone, levelNum-1];
 	}
 }
