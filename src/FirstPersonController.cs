@@ -449,8 +449,10 @@ public class FirstPersonController : MonoBehaviour
 	public void ResetLevel() {
 		UnpauseGame();
 		ResetTimeScale();
-		// Requires a HUDController; Start finds one only when a GUIContainer exists.
-		hudController.ShowLoading();
+		// Start finds a HUDController only when a GUIContainer exists; without one no Loading shows.
+		if(hudController != null) {
+			hudController.ShowLoading();
+		}
 		Application.LoadLevel(Application.loadedLevel);
 	}
 

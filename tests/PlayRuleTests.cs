@@ -140,6 +140,19 @@ public class PlayRuleTests {
 		Assert.Equal(Hud.goldStar, Game.Find<UISprite>("Result_Star").color);
 	}
 
+	// ---- reset ----
+
+	[Fact]
+	public void TheTouchRestartReloadsALevelWithNoGuiContainer () {
+		Game.Start("Act1_1");
+		EngineHost.RegisterScene("Act1_1", () => {
+			LevelScenes.Build("Act1_1");
+			GameObject.Find("GUIContainer").SetActive(false);
+		});
+		Game.Run("load Act1_1");
+		Assert.Contains("scene: Act1_1", Game.Run("touch 1 100 90 Began", "touch 1 100 90 Ended"));
+	}
+
 	// ---- ObjectMotor end actions ----
 
 	// A motor from 0 to 1 limit-units, built and started in a running level as a Tripper starts
