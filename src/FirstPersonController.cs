@@ -485,6 +485,10 @@ public class FirstPersonController : MonoBehaviour
 				ResetTimeScale();
 				yield break;
 			}
+			// A slow motion started again meanwhile is not eased away.
+			if(isSlowmo) {
+				yield break;
+			}
 			if(!isPaused) {
 				elapsed += Time.deltaTime/Time.timeScale/time_span;
 			    SetTimeScale(1f, elapsed);

@@ -443,6 +443,8 @@ public class FirstPersonController1 : MonoBehaviour {
 	private void SlowTime(float slow_factor) {
 
         isSlowmo = true;
+		// A reset still easing from an earlier slow motion would undo this one.
+		isSlowmoResetting = false;
 		handlingBoost = slowHandling;
 		Time.timeScale = slowTimeScale = Time.timeScale / slow_factor;
 		Time.fixedDeltaTime = slowFixedDeltaTime = Time.fixedDeltaTime / slow_factor;
