@@ -176,6 +176,9 @@ public class ObjectThrower : MonoBehaviour {
 			randy,
 			randz
 		);
+		// Destroyed destroyCooldown after its throw, since throws outpace the one-a-time clean-up.
+		yield return new WaitForSeconds(destroyCooldown);
+		Destroy(obj);
 	}
 
 	IEnumerator HoldThenThrowNonRigid(GameObject obj, float time) {
@@ -183,6 +186,8 @@ public class ObjectThrower : MonoBehaviour {
 		yield return new WaitForSeconds(time);
 		//actual throwing
 		obj.transform.parent = null;
+		yield return new WaitForSeconds(destroyCooldown);
+		Destroy(obj);
 	}
 
 	private void AnimateThrow() {
