@@ -212,16 +212,18 @@ public class FirstPersonController : MonoBehaviour
 		if(Input.GetButtonUp("Reset") || Input.GetKeyUp(inputProbe.reset_alt)) {
 			ResetLevel();
 		}
-		// Checked every unpaused frame, so SetDead repeats on each later frame.
-		if(objectives.maxed) {
+		// A run ends once: after death neither these checks nor the timer end it again.
+		if(objectives.maxed && !isDead) {
 			SetDead(true, 1, "maxed");
 		}
-		else if(objectives.finished) {
+		else if(objectives.finished && !isDead) {
 			SetDead(true, 1, string.Empty);
 		}
 
 		// The level timer runs in scaled time, so slow motion stretches it.
-		timeRemaining -= Time.deltaTime;
+		if(!isDead) {
+			timeRemaining -= Time.deltaTime;
+		}
 		if(timeRemaining < 0f) {
 			timeRemaining = 0f;
 			SetDead(true, 0, "time");
@@ -229,7 +231,7 @@ public class FirstPersonController : MonoBehaviour
 
 		if(isHalting) {
 			haltTime-=Time.deltaTime;
-			if(isHalting && haltTime<=0f) {
+			if(isHalting && haltTime<=0f && !isDead) {
 				SetDead(true, 0, "stopped");
 			}
 		}
@@ -295,14 +297,14 @@ public class FirstPersonController : MonoBehaviour
 	    if(isMoving) {
 
 			// Dropping below failSpeed starts the halt countdown; exceeding it again cancels it
-			// and refills haltTime.
+			// and refills haltTime, to 30% of haltDuration on flappy levels as in Start.
 			if(rigidbody.velocity.z < failSpeed && !isHalting) {
 				isHalting = true;
 			}
 			if(isHalting) {
 				if(rigidbody.velocity.z > failSpeed) {
 					isHalting = false;
-					haltTime = haltDuration;
+					haltTime = objectives.isFlappy ? 0.3f*haltDuration : haltDuration;
 				}
 			}
 
@@ -447,8 +449,10 @@ public class FirstPersonController : MonoBehaviour
 	public void ResetLevel() {
 		UnpauseGame();
 		ResetTimeScale();
-		// Requires a HUDController; Start finds one only when a GUIContainer exists.
-		hudController.ShowLoading();
+		// Start finds a HUDController only when a GUIContainer exists; without one no Loading shows.
+		if(hudController != null) {
+			hudController.ShowLoading();
+		}
 		Application.LoadLevel(Application.loadedLevel);
 	}
 
@@ -479,6 +483,10 @@ public class FirstPersonController : MonoBehaviour
 			// Death snaps straight back to normal time.
 			if(isDead) {
 				ResetTimeScale();
+				yield break;
+			}
+			// A slow motion started again meanwhile is not eased away.
+			if(isSlowmo) {
 				yield break;
 			}
 			if(!isPaused) {

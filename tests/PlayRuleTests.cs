@@ -62,6 +62,18 @@ public class PlayRuleTests {
 	}
 
 	[Fact]
+	public void AFlappyHaltAfterRegainingSpeedGetsOnlyTheShortAllowanceAgain () {
+		Game.Fired("Leaderboard Level", 200);
+		foreach (float z in new[] { 2f, 20f, 2f }) {
+			Fpc.rigidbody.velocity = new Vector3(0, 0, z);
+			Game.Run("frames 10");
+		}
+		Game.Run("frames 15");
+		Assert.True(Fpc.IsDead());
+		Assert.Equal("stopped", Game.Label("DeathReasonLabel"));
+	}
+
+	[Fact]
 	public void TouchingTheGroundCrashesTheCraft () {
 		Game.Fired("Act1_1", 200);
 		Assert.False(Fpc.audio.isPlaying);
@@ -71,6 +83,21 @@ public class PlayRuleTests {
 		Assert.True(Fpc.audio.isPlaying);
 		Assert.Equal("grounded", Game.Label("DeathReasonLabel"));
 		Assert.Equal(0, Game.Find<PlayerCamera>("MainCamera").mode);
+	}
+
+	[Fact]
+	public void ABombKillsTheCraftWhereNoEffectCameraIs () {
+		Game.Fired("Act1_1", 310);
+		Object.Destroy(GameObject.Find("EffectCamera"));
+		// the bomb set up again with no effect camera in the cross-level objects
+		Game.Run("frames 1");
+		GameObject bomb = GameObject.Find("Bomb(Clone)");
+		Object.Instantiate(bomb, bomb.transform.position, bomb.transform.rotation);
+		Object.Destroy(bomb);
+		Game.Run("frames 90", "hold LeftArrow", "frames 150");
+		Assert.True(Fpc.IsDead());
+		Assert.NotNull(GameObject.Find("Pop(Clone)"));
+		Assert.Equal("", Game.Label("DeathReasonLabel"));
 	}
 
 	[Fact]
@@ -111,6 +138,19 @@ public class PlayRuleTests {
 		Assert.True(Hud.resultPanel.activeSelf);
 		Assert.Equal("Level complete", Game.Label("ResultTitle"));
 		Assert.Equal(Hud.goldStar, Game.Find<UISprite>("Result_Star").color);
+	}
+
+	// ---- reset ----
+
+	[Fact]
+	public void TheTouchRestartReloadsALevelWithNoGuiContainer () {
+		Game.Start("Act1_1");
+		EngineHost.RegisterScene("Act1_1", () => {
+			LevelScenes.Build("Act1_1");
+			GameObject.Find("GUIContainer").SetActive(false);
+		});
+		Game.Run("load Act1_1");
+		Assert.Contains("scene: Act1_1", Game.Run("touch 1 100 90 Began", "touch 1 100 90 Ended"));
 	}
 
 	// ---- ObjectMotor end actions ----
@@ -168,6 +208,24 @@ public class PlayRuleTests {
 		Game.Run("frames 70");
 		Assert.InRange(c.localPosition.x, 0.7f, 0.77f);
 		Assert.Equal(0, Facing(c));
+	}
+
+	// ---- PowerController ----
+
+	[Fact]
+	public void AFlamerShownLateKeepsTheLevelsPhaseWithoutAFlicker () {
+		Game.Fired("Act1_1", 200);
+		// shown 1.5 s into the run of 1 s on, 1 s off: half a second off left, then a full second on
+		Fpc.elapsedTime = 1.5f;
+		GameObject power = (GameObject)Object.Instantiate(GameObject.Find("FlamerPower(Clone)"));
+		ParticleSystem flame = power.transform.GetComponentInChildren<Flamer>().systems[0];
+		flame.enableEmission = true;
+		for (int f = 0; f < 80; f++) {
+			Game.Run("frames 1");
+			Assert.True(flame.enableEmission, "frame " + f);
+		}
+		Game.Run("frames 20");
+		Assert.False(flame.enableEmission);
 	}
 
 	// ---- where Continue leads ----
