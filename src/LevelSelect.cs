@@ -244,9 +244,7 @@ public class LevelSelect : MonoBehaviour {
 			 go = ct2.gameObject;
 		}
 		else if(ct != null && !ct.name.Equals("ClickBlocker")){
-			if(ct != null){
-				go = ct.gameObject;
-			}
+			go = ct.gameObject;
 		} 
 
 		if(go != null){
