@@ -79,18 +79,18 @@ public class FirstPersonController1 : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 
-		heightLabel = UnityEngine.GameObject.FindGameObjectWithTag("HeightLabel").GetComponent<UILabel>() as UILabel;
-		aTouch = GameObject.FindGameObjectWithTag ("GlobalScripts").GetComponent<AndroidTouch> () as AndroidTouch;
+		heightLabel = GameObject.FindGameObjectWithTag("HeightLabel").GetComponent<UILabel>();
+		aTouch = GameObject.FindGameObjectWithTag ("GlobalScripts").GetComponent<AndroidTouch> ();
 		specs = gameObject.GetComponent ("PlayerSpecs") as PlayerSpecs;
         inputEasing = gameObject.GetComponent("InputEasing") as InputEasing;
 
         if (GameObject.FindGameObjectWithTag("GUIContainer"))
         {
-            hudController = GameObject.FindGameObjectWithTag("GUIContainer").GetComponent<HUDController>() as HUDController;
+            hudController = GameObject.FindGameObjectWithTag("GUIContainer").GetComponent<HUDController>();
         }
 	    
 	
-		objectives = GameObject.FindGameObjectWithTag ("CrossLevelObjects").GetComponent<Objectives>() as Objectives;
+		objectives = GameObject.FindGameObjectWithTag ("CrossLevelObjects").GetComponent<Objectives>();
 
 		// The craft starts at firePercent of its top speed; e.g. maxSpeed 40 and firePercent 0.5
 		// give 20 forward.
