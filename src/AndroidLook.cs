@@ -17,7 +17,7 @@ public class AndroidLook : MonoBehaviour {
 	void Start () {
 	
 		androidTouch = GetComponent(typeof(AndroidTouch)) as AndroidTouch;
-		cameraContainer = GameObject.Find("CameraContainer") as GameObject;
+		cameraContainer = GameObject.Find("CameraContainer");
 		startY = cameraContainer.transform.position.y;
 
 	}
