@@ -21,7 +21,7 @@ public class LevelConverter : MonoBehaviour {
 	
 	GameObject finalContainer;
 	GameObject enclosureContainer;
-	Objectives objecs;
+	Objectives levelObjectives;
 	LevelGen levelGen;
 
 	public int[] phases;
@@ -71,7 +71,7 @@ public class LevelConverter : MonoBehaviour {
 			targetInd[i] = 0;
 		}
 
-		objecs = GameObject.FindGameObjectWithTag ("CrossLevelObjects").
+		levelObjectives = GameObject.FindGameObjectWithTag ("CrossLevelObjects").
 				GetComponent<Objectives>();
 		levelGen = GetComponent<LevelGen>();
 
@@ -144,9 +144,9 @@ public class LevelConverter : MonoBehaviour {
 		if(!infiniGen)
 		{
 			//Count objectives for the level pass
-			objecs.commonCount = 0;
-			objecs.vipCount = 0;
-			objecs.breakCount = 0;
+			levelObjectives.commonCount = 0;
+			levelObjectives.vipCount = 0;
+			levelObjectives.breakCount = 0;
 
 			// Moving obstacles are counted too since they can carry people or breakables.
 			CountObjectives(objectives);
@@ -356,14 +356,14 @@ public class LevelConverter : MonoBehaviour {
 			{
 				if(person.role.ToLower().Equals("common"))
 				{
-					objecs.commonCount++;
+					levelObjectives.commonCount++;
 				} else if(person.role.ToLower().Equals("vip"))
 				{
-					objecs.vipCount++;
+					levelObjectives.vipCount++;
 				}
 			} else if(obj != null && obj.type == "breakable")
 			{
-				objecs.breakCount++;
+				levelObjectives.breakCount++;
 			}else
 			{
 				// Children without their own objective are searched at every depth below.
@@ -380,16 +380,16 @@ public class LevelConverter : MonoBehaviour {
 		{
 			if(person.role.ToLower().Equals("common"))
 			{
-				objecs.commonCount++;
+				levelObjectives.commonCount++;
 			} else if(person.role.ToLower().Equals("vip"))
 			{
-				objecs.vipCount++;
+				levelObjectives.vipCount++;
 			}
 		} else if(obj != null)
 		{
 			if(obj.type == "breakable")
 			{
-				objecs.breakCount++;
+				levelObjectives.breakCount++;
 			}
 		}
 			
