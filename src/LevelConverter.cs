@@ -28,8 +28,8 @@ public class LevelConverter : MonoBehaviour {
 	public int[] chunks;
 	public int[] chunkSizes;
 
-	int pind;
-	int cind;
+	int phaseIndex;
+	int chunkIndex;
 	public GameObject endTrigger;
 
 	GameObject[] realTrippers;
@@ -294,8 +294,8 @@ public class LevelConverter : MonoBehaviour {
 		phases = new int[size];
 		chunks = new int[size2];
 		chunkSizes = new int[size2];
-		pind = 0;
-		cind = 0;
+		phaseIndex = 0;
+		chunkIndex = 0;
 
 		for(int i = 0; i < phases.Length; i++)
 		{
@@ -316,19 +316,19 @@ public class LevelConverter : MonoBehaviour {
 			{
 				// Chunks hold starting section indices; phases hold the index of the chunk each
 				// phase starts on.
-				chunks[cind] = i;
-				phases[pind] = cind;
-				Debug.Log ("PhaseMarker: " + cind + "=" + chunks[cind] + "|" + pind + "=" +
-				          	phases[pind]);
-				cind++;
-				pind++;
+				chunks[chunkIndex] = i;
+				phases[phaseIndex] = chunkIndex;
+				Debug.Log ("PhaseMarker: " + chunkIndex + "=" + chunks[chunkIndex] + "|" + phaseIndex + "=" +
+				          	phases[phaseIndex]);
+				chunkIndex++;
+				phaseIndex++;
 			} else if (marker == 2)
 			{
-				chunks[cind] = i;
-				Debug.Log (cind + " | " + pind);
-				Debug.Log("ChunkMarker: " + cind + "=" + chunks[cind] + "|" + pind + "=" +
-				          (pind > 0 ? phases[pind-1] : -1));
-				cind++;
+				chunks[chunkIndex] = i;
+				Debug.Log (chunkIndex + " | " + phaseIndex);
+				Debug.Log("ChunkMarker: " + chunkIndex + "=" + chunks[chunkIndex] + "|" + phaseIndex + "=" +
+				          (phaseIndex > 0 ? phases[phaseIndex-1] : -1));
+				chunkIndex++;
 			}
 		}
 
