@@ -58,10 +58,10 @@ public class LevelConverter : MonoBehaviour {
 		tripperTargets = new GameObject[trippers.Length, 20];
 		for (int i = 0; i < trippers.Length; i++)
 		{
-			Tripper trFind = trippers[i].GetComponent<Tripper>();
-			for (int j = 0; j < trFind.targets.Length; j++)
+			Tripper tripper = trippers[i].GetComponent<Tripper>();
+			for (int j = 0; j < tripper.targets.Length; j++)
 			{
-				tripperTargets[i, j] = trFind.targets[j];
+				tripperTargets[i, j] = tripper.targets[j];
 			}
 		}
 
