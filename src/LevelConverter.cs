@@ -264,8 +264,8 @@ public class LevelConverter : MonoBehaviour {
 	void SegmentPhases(GameObject container)
 	{
 		int[] markerArr = new int[sects.Length];
-		int size = 0;
-		int size2 = 0;
+		int phaseCount = 0;
+		int chunkCount = 0;
 		foreach(Transform obj in container.transform)
 		{
 			Vector3 pos = obj.position;
@@ -277,23 +277,23 @@ public class LevelConverter : MonoBehaviour {
 			{
 				if(markerArr[sectionInd] == 0)
 				{
-					size2++;
+					chunkCount++;
 				}
 				markerArr[sectionInd] = 1;
-				size++;
+				phaseCount++;
 			} else if (obj.name == "ChunkMarker" && markerArr[sectionInd] == 0)
 			{
-				// A phase marker also starts a chunk, so size2 counts both kinds.
+				// A phase marker also starts a chunk, so chunkCount counts both kinds.
 				markerArr[sectionInd] = 2;
-				size2++;
+				chunkCount++;
 			}
 		}
 
-		Debug.Log(size2 + " | " + size);
+		Debug.Log(chunkCount + " | " + phaseCount);
 
-		phases = new int[size];
-		chunks = new int[size2];
-		chunkSizes = new int[size2];
+		phases = new int[phaseCount];
+		chunks = new int[chunkCount];
+		chunkSizes = new int[chunkCount];
 		phaseIndex = 0;
 		chunkIndex = 0;
 
