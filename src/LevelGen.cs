@@ -15,8 +15,8 @@ public class LevelGen : MonoBehaviour
 	private GameObject[] levelSections; //PUT SECTIONS IN NUMERICAL ORDER
 	private int sspacing = 150;
 	private int espacing = 50;
-	private int sind; //index of current section player is on
-	private int eind; //index of current enclosure player is on
+	private int sectionIndex; //index of current section player is on
+	private int enclosureIndex; //index of current enclosure player is on
 	private int keepCount = 3; //number of sections to "keep in front" at a time
 	private bool isDestroying; //whether currently removing a section
 	private float destroyCount; //count for destroying sections over time
@@ -90,30 +90,30 @@ public class LevelGen : MonoBehaviour
 					}
 					else
 					{
-						// This removes the section backCount+1 behind the current one. sind has
+						// This removes the section backCount+1 behind the current one. sectionIndex has
 						// already been incremented since isDestroying was set.
-						Destroy(sects[sind-backCount-1]);
+						Destroy(sects[sectionIndex-backCount-1]);
 					}
 					isDestroying = false;
 					destroyCount = 0;
 				}
 
 				// This fires once the player is a third of the way into the next section. With
-				// sspacing 150 and sind 0, that is z > 150 + 50 = 200.
-				if(fpc.rigidbody.position.z > ((sind+1)*sspacing) + sspacing/3) //called 1/3 into next section
+				// sspacing 150 and sectionIndex 0, that is z > 150 + 50 = 200.
+				if(fpc.rigidbody.position.z > ((sectionIndex+1)*sspacing) + sspacing/3) //called 1/3 into next section
 				{
 					if(converter.infiniGen)
 					{
-						DequeueSection(sind);
+						DequeueSection(sectionIndex);
 					}
 					else
 					{
 						ShowSection();
 					}
-					sind++;
+					sectionIndex++;
 				}
 
-				if(fpc.rigidbody.position.z > ((eind+1)*espacing) + espacing/3)
+				if(fpc.rigidbody.position.z > ((enclosureIndex+1)*espacing) + espacing/3)
 				{
 
 					//Show current enclosure and hide old one
@@ -127,7 +127,7 @@ public class LevelGen : MonoBehaviour
 					{
 						ShowEnclosure();
 					}
-					eind++;
+					enclosureIndex++;
 				}
 			}
 		}
@@ -135,16 +135,16 @@ public class LevelGen : MonoBehaviour
 
 	private void ShowSection()
 	{
-		Vector3 v = new Vector3(0,0, sspacing + sind + (keepCount-1)*sspacing);
+		Vector3 v = new Vector3(0,0, sspacing + sectionIndex + (keepCount-1)*sspacing);
 
-		if(sind >= backCount)
+		if(sectionIndex >= backCount)
 		{
 			isDestroying = true;
 		}
 
-		if(sind+keepCount < sects.Length)
+		if(sectionIndex+keepCount < sects.Length)
 		{
-			sects[sind+keepCount].SetActive(true);
+			sects[sectionIndex+keepCount].SetActive(true);
 		}
 	}
 
@@ -178,16 +178,16 @@ public class LevelGen : MonoBehaviour
 
 	private void ShowEnclosure()
 	{
-		Vector3 v = new Vector3(0,0, espacing + eind + (keepCount-1)*espacing);
+		Vector3 v = new Vector3(0,0, espacing + enclosureIndex + (keepCount-1)*espacing);
 
-		if(eind >= backCount)
+		if(enclosureIndex >= backCount)
 		{
-			Destroy(enclosures[eind-backCount]);
+			Destroy(enclosures[enclosureIndex-backCount]);
 		}
 
-		if(eind+keepCount < enclosures.Length)
+		if(enclosureIndex+keepCount < enclosures.Length)
 		{
-			enclosures[eind+keepCount].SetActive(true);
+			enclosures[enclosureIndex+keepCount].SetActive(true);
 		}
 	}
 
