@@ -227,9 +227,9 @@ public class LevelGen : MonoBehaviour
 		// chunks[chunk_num]. Each copy is created inactive.
 		for(int i=0; i<chunkSizes[chunk_num]; i++)
 		{
-			GameObject prefab = (GameObject) Instantiate(sects[chunks[chunk_num] + i]);
-			prefab.SetActive(false);
-			queue.Enqueue(prefab);
+			GameObject copy = (GameObject) Instantiate(sects[chunks[chunk_num] + i]);
+			copy.SetActive(false);
+			queue.Enqueue(copy);
 			uniqueQueue.Enqueue(true);
 		}
 	}
