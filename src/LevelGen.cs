@@ -51,7 +51,7 @@ public class LevelGen : MonoBehaviour
 		enclosures = converter.enclosures;
 		espacing = converter.espacing;
 
-		if(isConverted == true)
+		if(isConverted)
 		{
 			if(converter.infiniGen)
 			{
