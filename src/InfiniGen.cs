@@ -82,7 +82,7 @@ public class InfiniGen : MonoBehaviour
         if(genType == "seq")
         {
         	//pick the next chunk in sequence within phase
-	    	int pick = lowerChunk + currChunkIndex;
+	    	chunk_num = lowerChunk + currChunkIndex;
 	    	// The index wraps at the range size, so a three-chunk range yields 0,1,2,0.
 	    	// seqFinished turns true on the pick that returns the last chunk.
 	    	currChunkIndex = (currChunkIndex + 1) % ((upperChunk-lowerChunk) + 1);
@@ -94,13 +94,11 @@ public class InfiniGen : MonoBehaviour
 	    	{
 	    		seqFinished = false;
 	    	}
-	        chunk_num = pick;
     	}
         else if(genType == "rand")
         {
         	//pick a random chunk within phase
-	    	int pick = Random.Range(lowerChunk, upperChunk+1);
-	        chunk_num = pick;
+	    	chunk_num = Random.Range(lowerChunk, upperChunk+1);
     	}
         // This counts every call, including one with an unknown genType, which returns -1.
         phaseChunkCount++;
