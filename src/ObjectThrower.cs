@@ -140,23 +140,23 @@ public class ObjectThrower : MonoBehaviour {
 			//initial instantiation
 			GameObject newobject = (GameObject)Instantiate(objects[index], Vector3.zero, Quaternion.identity);
 
-			GameObject newBulletObjective = new GameObject("BombObjective");
+			GameObject newBombObjective = new GameObject("BombObjective");
 			// The bomb objective appears below and behind the thrower and faces backwards via the
 			// 180 degree turn.
-			newBulletObjective.transform.position = transform.position + new Vector3(0f, -0.7f, -2f);
-			newBulletObjective.AddComponent<Objective>();
-			newBulletObjective.GetComponent<Objective>().type = "bomb";
-			newobject.transform.parent = newBulletObjective.transform;
+			newBombObjective.transform.position = transform.position + new Vector3(0f, -0.7f, -2f);
+			newBombObjective.AddComponent<Objective>();
+			newBombObjective.GetComponent<Objective>().type = "bomb";
+			newobject.transform.parent = newBombObjective.transform;
 			newobject.transform.localPosition = Vector3.zero;
-			newBulletObjective.transform.parent = transform;
-			newBulletObjective.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
-			thrownObjects.Enqueue(newBulletObjective);
+			newBombObjective.transform.parent = transform;
+			newBombObjective.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
+			thrownObjects.Enqueue(newBombObjective);
 			if (hasAnim) {
 				if (shouldAnimate) {
 					AnimateThrow();
 				}
 			}
-			StartCoroutine(HoldThenThrowNonRigid(newBulletObjective, holdTime));
+			StartCoroutine(HoldThenThrowNonRigid(newBombObjective, holdTime));
 		}
 		throwLimit--;
 	}
