@@ -13,7 +13,7 @@ public class Boss_FleeingCarX : MonoBehaviour
 	public AudioClip accelClip;
 	public AudioClip skidClip;
 	FirstPersonController fpc;
-	Boss_Money bossTony;
+	Boss_Money bossMoney;
 	Objectives objectives;
 	float horizPickTimeRemaining;
 	Vector3 ppos;
@@ -49,7 +49,7 @@ public class Boss_FleeingCarX : MonoBehaviour
 	void Awake() 
 	{
 		fpc = GameObject.FindGameObjectWithTag("Player").GetComponent<FirstPersonController>();
-		bossTony = GameObject.FindGameObjectWithTag("EditorScript").GetComponent<Boss_Money>();
+		bossMoney = GameObject.FindGameObjectWithTag("EditorScript").GetComponent<Boss_Money>();
 		objectives = GameObject.FindGameObjectWithTag("CrossLevelObjects").GetComponent<Objectives>();
 		aud = transform.Find("ExtraAudio").GetComponent<AudioSource>();
 		distZ = startDistZ;
@@ -157,7 +157,7 @@ public class Boss_FleeingCarX : MonoBehaviour
 				tChange = 15.0f/(maxLoc - minLoc);
 				tz = Mathf.Clamp(tz + tChange, 0.0f, 1.0f);
 				boostSpeedZ = 10.0f;
-				prevPhase = bossTony.infiniGen.phase;
+				prevPhase = bossMoney.infiniGen.phase;
 				isCloseShot = true;
 			}
 			else
@@ -212,7 +212,7 @@ public class Boss_FleeingCarX : MonoBehaviour
 				isCloseShot = false;
 				// A close shot that outlasted a phase change resets the car to the far end.
 				// Otherwise it returns to where it started.
-				if (bossTony.infiniGen.phase != prevPhase)
+				if (bossMoney.infiniGen.phase != prevPhase)
 				{
 					tz = 0;
 				}

@@ -12,7 +12,7 @@ public class Boss_FleeingCar_Money : MonoBehaviour
 	public AudioClip accelClip;
 	public AudioClip skidClip;
 	FirstPersonController fpc;
-	Boss_Money bossTony;
+	Boss_Money bossMoney;
 	Objectives objectives;
 	float horizPickTimeRemaining;
 	Vector3 ppos;
@@ -48,7 +48,7 @@ public class Boss_FleeingCar_Money : MonoBehaviour
 	void Awake() 
 	{
 		fpc = GameObject.FindGameObjectWithTag("Player").GetComponent<FirstPersonController>();
-		bossTony = GameObject.FindGameObjectWithTag("EditorScript").GetComponent<Boss_Money>();
+		bossMoney = GameObject.FindGameObjectWithTag("EditorScript").GetComponent<Boss_Money>();
 		objectives = GameObject.FindGameObjectWithTag("CrossLevelObjects").GetComponent<Objectives>();
 		aud = transform.Find("ExtraAudio").GetComponent<AudioSource>();
 		distZ = startDistZ;
@@ -151,7 +151,7 @@ public class Boss_FleeingCar_Money : MonoBehaviour
 				tChange = 15.0f/(maxLoc - minLoc);
 				tz = Mathf.Clamp(tz + tChange, 0.0f, 1.0f);
 				boostSpeedZ = 10.0f;
-				prevPhase = bossTony.infiniGen.phase;
+				prevPhase = bossMoney.infiniGen.phase;
 				isCloseShot = true;
 			}
 			else
@@ -205,7 +205,7 @@ public class Boss_FleeingCar_Money : MonoBehaviour
 				isCloseShot = false;
 				// If the infiniGen phase changed during the close shot the car falls back to the
 				// far end, otherwise to where it was.
-				if (bossTony.infiniGen.phase != prevPhase)
+				if (bossMoney.infiniGen.phase != prevPhase)
 				{
 					tz = 0;
 				}
