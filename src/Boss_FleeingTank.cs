@@ -17,7 +17,7 @@ public class Boss_FleeingTank : MonoBehaviour
 	public AudioClip accelClip;
 	public AudioClip skidClip;
 	FirstPersonController fpc;
-	Boss_Final bossTony;
+	Boss_Final bossFinal;
 	Objectives objectives;
 	float horizPickTimeRemaining;
 	Vector3 ppos;
@@ -69,7 +69,7 @@ public class Boss_FleeingTank : MonoBehaviour
 	void Awake() 
 	{
 		fpc = GameObject.FindGameObjectWithTag("Player").GetComponent<FirstPersonController>();
-		bossTony = GameObject.FindGameObjectWithTag("EditorScript").GetComponent<Boss_Final>();
+		bossFinal = GameObject.FindGameObjectWithTag("EditorScript").GetComponent<Boss_Final>();
 		objectives = GameObject.FindGameObjectWithTag("CrossLevelObjects").GetComponent<Objectives>();
 		aud = transform.Find("ExtraAudio").GetComponent<AudioSource>();
 		trapContainer = transform.Find("Traps");
@@ -310,7 +310,7 @@ public class Boss_FleeingTank : MonoBehaviour
 				tChange = 15.0f/(maxLoc - minLoc);
 				tz = Mathf.Clamp(tz + tChange, 0.0f, 1.0f);
 				boostSpeedZ = 10.0f;
-				prevPhase = bossTony.infiniGen.phase;
+				prevPhase = bossFinal.infiniGen.phase;
 				isCloseShot = true;
 			}
 			else
@@ -360,7 +360,7 @@ public class Boss_FleeingTank : MonoBehaviour
 				isReversing = false;
 				isCloseShot = false;
 				// A phase change during the close shot sends the tank back to the far end.
-				if (bossTony.infiniGen.phase != prevPhase)
+				if (bossFinal.infiniGen.phase != prevPhase)
 				{
 					tz = 0;
 				}
