@@ -16,7 +16,7 @@ public class Boss_FleeingCar : MonoBehaviour
 
 	Vector3 ppos;
 	float xpos;
-	float zpos;
+	float nextX;
 
 	bool isBoosting;
 	float boostSpeedZ = 5f;
@@ -85,8 +85,8 @@ public class Boss_FleeingCar : MonoBehaviour
 			LerpHoriz();
 			LerpForward ();
 			ShiftGears ();
-			// The x coordinate is held in zpos; the car stays distZ ahead of the player.
-			transform.position = new Vector3(zpos, 0, ppos.z + distZ);
+			// The x coordinate is held in nextX; the car stays distZ ahead of the player.
+			transform.position = new Vector3(nextX, 0, ppos.z + distZ);
 		} else {
 			if(firstFinish) {
 
@@ -97,7 +97,7 @@ public class Boss_FleeingCar : MonoBehaviour
 			// Once finished the car pulls away at 50 units per second relative to the player's
 			// last position.
 			distZ += 50f * Time.deltaTime;
-			transform.position = new Vector3(zpos, 0, ppos.z + distZ);
+			transform.position = new Vector3(nextX, 0, ppos.z + distZ);
 		}
 	}
 
@@ -140,7 +140,7 @@ public class Boss_FleeingCar : MonoBehaviour
 
 		// t is reset every frame, so each step moves speedX times deltaTime of the way to the
 		// target.
-		zpos = Mathf.Lerp(transform.position.x, xpos, t);
+		nextX = Mathf.Lerp(transform.position.x, xpos, t);
 	}
 
 	void LerpForward()

@@ -18,7 +18,7 @@ public class Boss_FleeingCarX : MonoBehaviour
 	float horizPickTimeRemaining;
 	Vector3 ppos;
 	float xpos;
-	float zpos;
+	float nextX;
 	bool isBoosting;
 	float boostSpeedZ = 5.0f;
 	float boostDistZ = 5.0f;
@@ -84,9 +84,9 @@ public class Boss_FleeingCarX : MonoBehaviour
 			LerpForward();
 			ShiftGears();
 
-		    // The car's X is the swerve value zpos and its Z is a gap from the player, so the car
+		    // The car's X is the swerve value nextX and its Z is a gap from the player, so the car
 		    // always moves with the player in Z.
-		    transform.position = new Vector3(zpos, 0.0f, ppos.z + distZ);
+		    transform.position = new Vector3(nextX, 0.0f, ppos.z + distZ);
 		}
 		else
 		{
@@ -98,7 +98,7 @@ public class Boss_FleeingCarX : MonoBehaviour
 			// When finished the car pulls away at 50 units per second while ppos stays frozen at
 			// its last reading.
 			distZ += 50.0f * Time.deltaTime;
-			transform.position = new Vector3(zpos, 0.0f, ppos.z + distZ);
+			transform.position = new Vector3(nextX, 0.0f, ppos.z + distZ);
 		}
 	}
 
@@ -141,7 +141,7 @@ public class Boss_FleeingCarX : MonoBehaviour
 		{
 			lerpFunc += speedX * Time.deltaTime;
 		}
-		zpos = Mathf.Lerp(this.transform.position.x, xpos, lerpFunc);
+		nextX = Mathf.Lerp(this.transform.position.x, xpos, lerpFunc);
 	}
 
 	void LerpForward()

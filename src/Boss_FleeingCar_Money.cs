@@ -17,7 +17,7 @@ public class Boss_FleeingCar_Money : MonoBehaviour
 	float horizPickTimeRemaining;
 	Vector3 ppos;
 	float xpos;
-	float zpos;
+	float nextX;
 	bool isBoosting;
 	float boostSpeedZ = 5.0f;
 	float boostDistZ = 5.0f;
@@ -83,8 +83,8 @@ public class Boss_FleeingCar_Money : MonoBehaviour
 			LerpForward();
 			ShiftGears();
 
-		    // The car's X is the swerve value zpos and its Z is a gap ahead of the player.
-		    transform.position = new Vector3(zpos, 0.0f, ppos.z + distZ);
+		    // The car's X is the swerve value nextX and its Z is a gap ahead of the player.
+		    transform.position = new Vector3(nextX, 0.0f, ppos.z + distZ);
 		}
 		else
 		{
@@ -94,7 +94,7 @@ public class Boss_FleeingCar_Money : MonoBehaviour
 				firstFinish = false;
 			}
 			distZ += 50.0f * Time.deltaTime;
-			transform.position = new Vector3(zpos, 0.0f, ppos.z + distZ);
+			transform.position = new Vector3(nextX, 0.0f, ppos.z + distZ);
 		}
 	}
 
@@ -136,7 +136,7 @@ public class Boss_FleeingCar_Money : MonoBehaviour
 		{
 			lerpFunc += speedX * Time.deltaTime;
 		}
-		zpos = Mathf.Lerp(this.transform.position.x, xpos, lerpFunc);
+		nextX = Mathf.Lerp(this.transform.position.x, xpos, lerpFunc);
 	}
 
 	void LerpForward()

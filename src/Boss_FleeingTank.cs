@@ -22,7 +22,7 @@ public class Boss_FleeingTank : MonoBehaviour
 	float horizPickTimeRemaining;
 	Vector3 ppos;
 	float xpos;
-	float zpos;
+	float nextX;
 	bool isBoosting;
 	float boostSpeedZ = 5.0f;
 	float boostDistZ = 5.0f;
@@ -127,7 +127,7 @@ public class Boss_FleeingTank : MonoBehaviour
 			LerpForward();
 			ShiftGears();
 
-		    transform.position = new Vector3(zpos, 0.0f, ppos.z + distZ);
+		    transform.position = new Vector3(nextX, 0.0f, ppos.z + distZ);
 
 		    // Once BreakShield runs, isTrapping is false and traps stop being picked and moved.
 		    if (isTrapping)
@@ -148,7 +148,7 @@ public class Boss_FleeingTank : MonoBehaviour
 				firstFinish = false;
 			}
 			distZ += 50.0f * Time.deltaTime;
-			transform.position = new Vector3(zpos, 0.0f, ppos.z + distZ);
+			transform.position = new Vector3(nextX, 0.0f, ppos.z + distZ);
 		}
 	}
 
@@ -295,7 +295,7 @@ public class Boss_FleeingTank : MonoBehaviour
 		{
 			lerpFunc += speedX * Time.deltaTime;
 		}
-		zpos = Mathf.Lerp(this.transform.position.x, xpos, lerpFunc);
+		nextX = Mathf.Lerp(this.transform.position.x, xpos, lerpFunc);
 	}
 
 	void LerpForward()
