@@ -30,7 +30,7 @@ public class Boss_FleeingCar : MonoBehaviour
 	float minLoc = 0f;
 	float minFollow = 10f;
 	float tfOld;
-	float ttemp;
+	float blendT;
 	bool isCloseShot;
 	bool isReversing;
 	float ragdollEjectTime = 0.5f;
@@ -166,7 +166,7 @@ public class Boss_FleeingCar : MonoBehaviour
 				boostSpeedZ = 7f;
 			}
 			tfOld = tf;
-			ttemp = 0f;
+			blendT = 0f;
 			isBoosting = true;
 		} else {
 			isBoosting = false;
@@ -176,13 +176,13 @@ public class Boss_FleeingCar : MonoBehaviour
 		{
 			if(fpc.rigidbody.velocity.z < 10)
 			{
-				ttemp = 0f;
+				blendT = 0f;
 				isReversing = true;
 			}
-			if(!isReversing && ttemp < 1f)
+			if(!isReversing && blendT < 1f)
 			{
 
-				ttemp += boostSpeedZ * Time.deltaTime / boostDistZ;
+				blendT += boostSpeedZ * Time.deltaTime / boostDistZ;
 			} else {
 				isReversing = true;
 
@@ -196,9 +196,9 @@ public class Boss_FleeingCar : MonoBehaviour
 			}
 
 			// After the close pass the blend runs back to tfOld before normal following resumes.
-			if(isReversing && ttemp > 0f)
+			if(isReversing && blendT > 0f)
 			{
-				ttemp -= boostSpeedZ * Time.deltaTime / boostDistZ;
+				blendT -= boostSpeedZ * Time.deltaTime / boostDistZ;
 			} else if (isReversing) {
 				isReversing = false;
 				isCloseShot = false;
@@ -214,7 +214,7 @@ public class Boss_FleeingCar : MonoBehaviour
 				accelPlaying = false;
 			}
 
-			tf = Mathf.Lerp(tfOld, tz, ttemp);
+			tf = Mathf.Lerp(tfOld, tz, blendT);
 			distZ = Mathf.Lerp(maxLoc, minLoc, tf);
 
 		} else {
@@ -223,12 +223,12 @@ public class Boss_FleeingCar : MonoBehaviour
 				// Below 40 speed the car drifts 5 units per second further ahead.
 				tz = Mathf.Clamp (tz - 5f * Time.deltaTime / (maxLoc - minLoc), 0f, 1f);
 			}
-			if(ttemp < 1f)
+			if(blendT < 1f)
 			{
-				ttemp += boostSpeedZ * Time.deltaTime / boostDistZ;
+				blendT += boostSpeedZ * Time.deltaTime / boostDistZ;
 			}
 			
-			tf = Mathf.Lerp(tfOld, tz, ttemp);
+			tf = Mathf.Lerp(tfOld, tz, blendT);
 			distZ = Mathf.Lerp(maxLoc, minLoc, tf);
 		}
 	}

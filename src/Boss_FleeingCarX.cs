@@ -31,7 +31,7 @@ public class Boss_FleeingCarX : MonoBehaviour
 	float minLoc;
 	float minFollow = 10.0f;
 	float tfOld;
-	float ttemp;
+	float blendT;
 	bool isCloseShot = false;
 	bool isReversing = false;
 	float ragdollEjectTime = 0.5f;
@@ -168,9 +168,9 @@ public class Boss_FleeingCarX : MonoBehaviour
 				tz = Mathf.Clamp(tz + tChange, 0.0f, (maxLoc - minFollow)/(maxLoc - minLoc));
 				boostSpeedZ = 7.0f;
 			}
-			// Each boost blends from where the car is now (tf) to the new tz over ttemp 0..1.
+			// Each boost blends from where the car is now (tf) to the new tz over blendT 0..1.
 			tfOld = tf;
-			ttemp = 0.0f;
+			blendT = 0.0f;
 			isBoosting = true;
 		}
 		else
@@ -183,13 +183,13 @@ public class Boss_FleeingCarX : MonoBehaviour
 			// If the player drops below 10 forward the close shot ends early and reverses at once.
 			if (fpc.rigidbody.velocity.z < 10.0f)
 			{
-				ttemp = 0;
+				blendT = 0;
 				isReversing = true;
 			}
 
-			if (!isReversing && ttemp < 1.0f)
+			if (!isReversing && blendT < 1.0f)
 			{
-				ttemp += boostSpeedZ*Time.deltaTime/boostDistZ;
+				blendT += boostSpeedZ*Time.deltaTime/boostDistZ;
 			}
 			else
 			{
@@ -202,9 +202,9 @@ public class Boss_FleeingCarX : MonoBehaviour
 					accelPlaying = true;
 				}
 			}
-			if (isReversing && ttemp > 0.0f)
+			if (isReversing && blendT > 0.0f)
 			{
-				ttemp -= boostSpeedZ*Time.deltaTime/boostDistZ;
+				blendT -= boostSpeedZ*Time.deltaTime/boostDistZ;
 			}
 			else if (isReversing)
 			{
@@ -223,7 +223,7 @@ public class Boss_FleeingCarX : MonoBehaviour
 				boostSpeedZ = 2.0f;
 				accelPlaying = false;
 			}
-			tf = Mathf.Lerp(tfOld, tz, ttemp);
+			tf = Mathf.Lerp(tfOld, tz, blendT);
 			distZ = Mathf.Lerp(maxLoc, minLoc, tf);
 		}
 		else
@@ -235,11 +235,11 @@ public class Boss_FleeingCarX : MonoBehaviour
 				tz = Mathf.Clamp(tz - 5.0f * Time.deltaTime/(maxLoc - minLoc), 0.0f, 1.0f);
 			}
 
-			if (ttemp < 1.0f)
+			if (blendT < 1.0f)
 			{
-				ttemp += boostSpeedZ*Time.deltaTime/boostDistZ;
+				blendT += boostSpeedZ*Time.deltaTime/boostDistZ;
 			}
-			tf = Mathf.Lerp(tfOld, tz, ttemp);
+			tf = Mathf.Lerp(tfOld, tz, blendT);
 			distZ = Mathf.Lerp(maxLoc, minLoc, tf);
 		}
 	}

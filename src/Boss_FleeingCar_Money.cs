@@ -30,7 +30,7 @@ public class Boss_FleeingCar_Money : MonoBehaviour
 	float minLoc;
 	float minFollow = 10.0f;
 	float tfOld;
-	float ttemp;
+	float blendT;
 	bool isCloseShot = false;
 	bool isReversing = false;
 	float ragdollEjectTime = 0.5f;
@@ -160,9 +160,9 @@ public class Boss_FleeingCar_Money : MonoBehaviour
 				tz = Mathf.Clamp(tz + tChange, 0.0f, (maxLoc - minFollow)/(maxLoc - minLoc));
 				boostSpeedZ = 7.0f;
 			}
-			// The new blend runs from the current tf toward the new tz as ttemp rises from 0 to 1.
+			// The new blend runs from the current tf toward the new tz as blendT rises from 0 to 1.
 			tfOld = tf;
-			ttemp = 0.0f;
+			blendT = 0.0f;
 			isBoosting = true;
 		}
 		else
@@ -176,13 +176,13 @@ public class Boss_FleeingCar_Money : MonoBehaviour
 			// away.
 			if (fpc.rigidbody.velocity.z < 10.0f)
 			{
-				ttemp = 0;
+				blendT = 0;
 				isReversing = true;
 			}
 
-			if (!isReversing && ttemp < 1.0f)
+			if (!isReversing && blendT < 1.0f)
 			{
-				ttemp += boostSpeedZ*Time.deltaTime/boostDistZ;
+				blendT += boostSpeedZ*Time.deltaTime/boostDistZ;
 			}
 			else
 			{
@@ -195,9 +195,9 @@ public class Boss_FleeingCar_Money : MonoBehaviour
 					accelPlaying = true;
 				}
 			}
-			if (isReversing && ttemp > 0.0f)
+			if (isReversing && blendT > 0.0f)
 			{
-				ttemp -= boostSpeedZ*Time.deltaTime/boostDistZ;
+				blendT -= boostSpeedZ*Time.deltaTime/boostDistZ;
 			}
 			else if (isReversing)
 			{
@@ -216,7 +216,7 @@ public class Boss_FleeingCar_Money : MonoBehaviour
 				boostSpeedZ = 2.0f;
 				accelPlaying = false;
 			}
-			tf = Mathf.Lerp(tfOld, tz, ttemp);
+			tf = Mathf.Lerp(tfOld, tz, blendT);
 			distZ = Mathf.Lerp(maxLoc, minLoc, tf);
 		}
 		else
@@ -228,11 +228,11 @@ public class Boss_FleeingCar_Money : MonoBehaviour
 				tz = Mathf.Clamp(tz - 5.0f * Time.deltaTime/(maxLoc - minLoc), 0.0f, 1.0f);
 			}
 
-			if (ttemp < 1.0f)
+			if (blendT < 1.0f)
 			{
-				ttemp += boostSpeedZ*Time.deltaTime/boostDistZ;
+				blendT += boostSpeedZ*Time.deltaTime/boostDistZ;
 			}
-			tf = Mathf.Lerp(tfOld, tz, ttemp);
+			tf = Mathf.Lerp(tfOld, tz, blendT);
 			distZ = Mathf.Lerp(maxLoc, minLoc, tf);
 
 			if (oldDistZ != distZ)

@@ -35,7 +35,7 @@ public class Boss_FleeingTank : MonoBehaviour
 	float minLoc;
 	float minFollow = 10.0f;
 	float tfOld;
-	float ttemp;
+	float blendT;
 	bool isCloseShot = false;
 	bool isReversing = false;
 	float ragdollEjectTime = 0.5f;
@@ -320,7 +320,7 @@ public class Boss_FleeingTank : MonoBehaviour
 				boostSpeedZ = 7.0f;
 			}
 			tfOld = tf;
-			ttemp = 0.0f;
+			blendT = 0.0f;
 			isBoosting = true;
 		}
 		else
@@ -332,13 +332,13 @@ public class Boss_FleeingTank : MonoBehaviour
 		{
 			if (fpc.rigidbody.velocity.z < 10.0f)
 			{
-				ttemp = 0;
+				blendT = 0;
 				isReversing = true;
 			}
 
-			if (!isReversing && ttemp < 1.0f)
+			if (!isReversing && blendT < 1.0f)
 			{
-				ttemp += boostSpeedZ*Time.deltaTime/boostDistZ;
+				blendT += boostSpeedZ*Time.deltaTime/boostDistZ;
 			}
 			else
 			{
@@ -351,9 +351,9 @@ public class Boss_FleeingTank : MonoBehaviour
 					accelPlaying = true;
 				}
 			}
-			if (isReversing && ttemp > 0.0f)
+			if (isReversing && blendT > 0.0f)
 			{
-				ttemp -= boostSpeedZ*Time.deltaTime/boostDistZ;
+				blendT -= boostSpeedZ*Time.deltaTime/boostDistZ;
 			}
 			else if (isReversing)
 			{
@@ -371,7 +371,7 @@ public class Boss_FleeingTank : MonoBehaviour
 				boostSpeedZ = 2.0f;
 				accelPlaying = false;
 			}
-			tf = Mathf.Lerp(tfOld, tz, ttemp);
+			tf = Mathf.Lerp(tfOld, tz, blendT);
 			distZ = Mathf.Lerp(maxLoc, minLoc, tf);
 		}
 		else
@@ -382,11 +382,11 @@ public class Boss_FleeingTank : MonoBehaviour
 				tz = Mathf.Clamp(tz - 5.0f * Time.deltaTime/(maxLoc - minLoc), 0.0f, 1.0f);
 			}
 
-			if (ttemp < 1.0f)
+			if (blendT < 1.0f)
 			{
-				ttemp += boostSpeedZ*Time.deltaTime/boostDistZ;
+				blendT += boostSpeedZ*Time.deltaTime/boostDistZ;
 			}
-			tf = Mathf.Lerp(tfOld, tz, ttemp);
+			tf = Mathf.Lerp(tfOld, tz, blendT);
 			distZ = Mathf.Lerp(maxLoc, minLoc, tf);
 		}
 	}
