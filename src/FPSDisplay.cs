@@ -7,14 +7,14 @@ public class FPSDisplay : MonoBehaviour {
 	private float accum   = 0;
 	private int   frames  = 0;
 	private float timeLeft; // Left time for current interval
-	private UILabel textMesh;
+	private UILabel label;
 	
 	void  Start (){
 
 		timeLeft = updateInterval;
 		// Requires a UILabel on the same object; it starts blank.
-		textMesh = GetComponent<UILabel>();
-		textMesh.text = string.Empty;
+		label = GetComponent<UILabel>();
+		label.text = string.Empty;
 	}
 	
 	void  Update (){
