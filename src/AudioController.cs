@@ -12,9 +12,9 @@ public class AudioController : MonoBehaviour {
 	bool alreadyStarted = true;
 	bool isStopped;
 	List<AudioSource> playingSources = new List<AudioSource>();
-	List<AudioSource> fPlayingSources = new List<AudioSource>();
+	List<AudioSource> focusPlayingSources = new List<AudioSource>();
 
-	AudioSource paud;
+	AudioSource cameraAudio;
 	AudioSource globalMusic;
 	AudioSource flipperAudio;
 
@@ -35,7 +35,7 @@ public class AudioController : MonoBehaviour {
 			flipperAudio = flip.audio;
 		}
 
-		paud = GameObject.FindGameObjectWithTag("MainCamera").audio;
+		cameraAudio = GameObject.FindGameObjectWithTag("MainCamera").audio;
 
 		playerRigidBody = player.rigidbody;
 	}
@@ -128,15 +128,15 @@ public class AudioController : MonoBehaviour {
 	void StopFromFocus()
 	{
 		sources = FindObjectsOfType<AudioSource>();
-		fPlayingSources.Clear();
+		focusPlayingSources.Clear();
 		foreach(AudioSource audio in sources)
 		{
 			if(audio.isPlaying)
 			{
-				fPlayingSources.Add(audio);
+				focusPlayingSources.Add(audio);
 			}
 		}
-		foreach(AudioSource audio in fPlayingSources)
+		foreach(AudioSource audio in focusPlayingSources)
 		{
 			if(audio.tag != "GlobalScripts")
 			{
@@ -149,7 +149,7 @@ public class AudioController : MonoBehaviour {
 	
 	void StartFromFocus()
 	{
-		foreach(AudioSource audio in fPlayingSources)
+		foreach(AudioSource audio in focusPlayingSources)
 		{
 			if(audio != null && audio.tag != "GlobalScripts")
 			{
