@@ -46,7 +46,7 @@ public class Objectives : MonoBehaviour
 	{
 		// The zone is taken from the fourth character of the scene name, minus one, so "xxx2..."
 		// gives zone 1. A non-digit there makes Parse throw.
-		zone = System.Int32.Parse(Application.loadedLevelName.Substring(3, 1)) - 1;
+		zone = int.Parse(Application.loadedLevelName.Substring(3, 1)) - 1;
 	}
 	
 	private void Start () 
