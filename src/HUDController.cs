@@ -269,7 +269,7 @@ public class HUDController : GUIController {
 		string milli_string = Mathf.Abs (time - time_int).ToString ("0.00000000");
 		
 		if (milli_string.Length > 4) {
-			milli_string = milli_string.ToString ().Substring (2, 2);
+			milli_string = milli_string.Substring (2, 2);
 		} else {
 			milli_string = "00";
 		}
@@ -373,7 +373,7 @@ public class HUDController : GUIController {
     /// sequence per level load.
     /// </summary>
     public void ShowResults(int mode, int game_type, string reason) {
-    	if (resultsAreShown == false) {
+    	if (!resultsAreShown) {
     		ShowReason (reason);
     		
         	if (objectives.isFlappy) {
