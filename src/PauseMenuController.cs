@@ -72,23 +72,23 @@ public class PauseMenuController : GUIController {
     	Transform trans = UICamera.lastHit.transform;
     	GameObject selObject = UICamera.selectedObject;
     	// The keyboard or controller selection takes priority over the last pointer hit.
-    	Transform home = trans;
+    	Transform pressed = trans;
     	
     	if (selObject != null) {
-    		home = selObject.transform;
+    		pressed = selObject.transform;
     	} else if (trans != null) {
-    		home = trans;
+    		pressed = trans;
     	}
     	
     	
-	    if (home != null) {
-	    	if (home.name.Equals("Pause_Resume")) {
+	    if (pressed != null) {
+	    	if (pressed.name.Equals("Pause_Resume")) {
 	    		hudController.UnpauseToPrevious();
 	    	}
-	    	if (home.name == "Pause_Restart") {
+	    	if (pressed.name == "Pause_Restart") {
 	    		fpc.ResetLevel();
 	    	}
-	    	if (home.name == "Pause_MainMenu") {
+	    	if (pressed.name == "Pause_MainMenu") {
 	    		Application.LoadLevel ("MainMenu");
 	    	}
 	    }
