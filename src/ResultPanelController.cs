@@ -142,17 +142,17 @@ public class ResultPanelController : GUIController {
     	if (trans != null && trans.name.Equals ("Result_Restart")) {
     		fpc.ResetLevel();
     	} else if (trans != null && trans.name.Equals ("Result_Continue")) {
-    		ButtonResponse();
+    		LoadNextLevel();
     	} else if (selObject != null && selObject.transform.name.Equals ("Result_Restart")) {
     		fpc.ResetLevel();
     	} else if (selObject != null && selObject.transform.name.Equals ("Result_Continue")) {
-    		ButtonResponse();
+    		LoadNextLevel();
     	}
     	
     }
 	
 	
-	private void ButtonResponse() {
+	private void LoadNextLevel() {
         //Load the next level
         string level = "Act";
         int idx = Application.loadedLevel;
