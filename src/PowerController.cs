@@ -107,7 +107,7 @@ public class PowerController : MonoBehaviour {
 			}
 		}
 		
-		if (currIsOn == true)
+		if (currIsOn)
 		{
 			offTimeRem = -elapsedTime;
 			onTimeRem = onTime;
