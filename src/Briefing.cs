@@ -18,10 +18,10 @@ public class Briefing : MonoBehaviour
     public string defaultSpriteName;
     public string defaultName;
     int currentPage = 0;
-    CrossLevelAudio claud;
+    CrossLevelAudio crossLevelAudio;
     List<GameObject> pageList = new List<GameObject>();
     void Start( ) {
-        claud = GameObject.FindGameObjectWithTag( "GlobalScripts" ).GetComponent<CrossLevelAudio>();
+        crossLevelAudio = GameObject.FindGameObjectWithTag( "GlobalScripts" ).GetComponent<CrossLevelAudio>();
         TextAsset tex = ( TextAsset )Resources.Load( "Story/" + Application.loadedLevelName );
         string texdat = tex.text;
         StringReader reader = new StringReader( texdat );
@@ -106,7 +106,7 @@ public class Briefing : MonoBehaviour
                 }
             }
         }
-        bool first2 = true;
+        bool isFirstPage = true;
         for (int i = 0; i < briefingList.Count; i++) {
             string text = briefingList[ i ];
             string spriteName = spriteList[ i ] == string.Empty ? defaultSpriteName : spriteList[ i ];
@@ -126,15 +126,15 @@ public class Briefing : MonoBehaviour
             pageList.Add( clone );
 
             // Only the first page starts visible.
-            if (!first2) {
+            if (!isFirstPage) {
 
                 clone.SetActive( false );
             }
-            first2 = false;
+            isFirstPage = false;
         }
         if( soundList[ currentPage ] != string.Empty ) {
             string clip = soundList[ currentPage ];
-            claud.PlayClip( clip, 0.5f );
+            crossLevelAudio.PlayClip( clip, 0.5f );
         }
     }
 
@@ -152,14 +152,14 @@ public class Briefing : MonoBehaviour
             pageList[ currentPage ].SetActive( true );
             if( soundList[ currentPage ] != string.Empty ) {
                 string clip = soundList[ currentPage ];
-                claud.PlayClip( clip, 0.5f );
+                crossLevelAudio.PlayClip( clip, 0.5f );
             }
         } else {
             string level = Application.loadedLevelName;
             // The scene name must contain "_briefing". The level loaded is the part before it,
             // e.g. "Mission3_briefing" loads "Mission3".
-            string prevLevel = level.Substring( 0, level.IndexOf( "_briefing" ) );
-            Application.LoadLevel( prevLevel );
+            string nextLevel = level.Substring( 0, level.IndexOf( "_briefing" ) );
+            Application.LoadLevel( nextLevel );
         }
     }
 
@@ -176,7 +176,7 @@ public class Briefing : MonoBehaviour
 			}
 		}
         string level = Application.loadedLevelName;
-        string prevLevel = level.Substring( 0, level.IndexOf( "_briefing" ) );
-        Application.LoadLevel( prevLevel );
+        string nextLevel = level.Substring( 0, level.IndexOf( "_briefing" ) );
+        Application.LoadLevel( nextLevel );
 	}
 }
