@@ -23,8 +23,7 @@ public class Briefing : MonoBehaviour
     void Start( ) {
         crossLevelAudio = GameObject.FindGameObjectWithTag( "GlobalScripts" ).GetComponent<CrossLevelAudio>();
         TextAsset tex = ( TextAsset )Resources.Load( "Story/" + Application.loadedLevelName );
-        string texdat = tex.text;
-        StringReader reader = new StringReader( texdat );
+        StringReader reader = new StringReader( tex.text );
         string line;
         briefingList = new List<string>( );
         spriteList = new List<string>( );
