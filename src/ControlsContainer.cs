@@ -69,16 +69,16 @@ public class ControlsContainer : MonoBehaviour
 	public void ConfigClicked()
 	{
 		Transform trans = UICamera.lastHit.transform;
-		Transform tempT = null;
+		Transform selectedTrans = null;
 		// The selected object, set by controller navigation, takes priority over the last pointer
 		// hit.
 		if(UICamera.selectedObject != null)
 		{
-			tempT = UICamera.selectedObject.transform;
+			selectedTrans = UICamera.selectedObject.transform;
 		}
-		if(tempT != null)
+		if(selectedTrans != null)
 		{
-			ConfigControls(tempT);
+			ConfigControls(selectedTrans);
 		}
 		else if(trans != null)
 		{
