@@ -6,36 +6,36 @@ using UnityEngine;
 /// </summary>
 public class ControlsOrientation : MonoBehaviour {
 
-	private GameObject lsP;
-	private GameObject lsL; 
+	private GameObject controlsP;
+	private GameObject controlsL; 
 
 	[HideInInspector]
 	public bool changed;
 	// Use this for initialization
 	void Awake () {
-		lsP = GameObject.Find("Controls_Portrait");		
-		lsL = GameObject.Find("Controls_Landscape");
+		controlsP = GameObject.Find("Controls_Portrait");		
+		controlsL = GameObject.Find("Controls_Landscape");
 	}
 	
 	// Update is called once per frame
 	void Update () {
 		changed = false;
 		// If both start active, both are hidden so the checks below pick one.
-		if(lsL.activeSelf && lsP.activeSelf){
-			lsL.SetActive(false); 
-			lsP.SetActive(false); 
+		if(controlsL.activeSelf && controlsP.activeSelf){
+			controlsL.SetActive(false); 
+			controlsP.SetActive(false); 
 
 		}
 			
 		// A square screen counts as portrait.
-		if(Screen.width > Screen.height && !lsL.activeSelf){			
-			lsL.SetActive(true); 
-			lsP.SetActive(false); 
+		if(Screen.width > Screen.height && !controlsL.activeSelf){			
+			controlsL.SetActive(true); 
+			controlsP.SetActive(false); 
 			changed = true;
 		}
-		else if(Screen.width <= Screen.height && !lsP.activeSelf){
-			lsP.SetActive(true); 
-			lsL.SetActive(false);
+		else if(Screen.width <= Screen.height && !controlsP.activeSelf){
+			controlsP.SetActive(true); 
+			controlsL.SetActive(false);
 			changed = true;
 		}
 	}
