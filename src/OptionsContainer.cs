@@ -77,44 +77,44 @@ public class OptionsContainer : MonoBehaviour {
 
 	public void ConfigOption(Transform trans){
 		if(trans.name.Equals("BloodOption")){
-			UILabel labl = trans.GetComponent<UILabel>();
+			UILabel label = trans.GetComponent<UILabel>();
 			
 			SaveScript.kidBlood = !SaveScript.kidBlood;
 			if(SaveScript.kidBlood){ 
-				labl.text = "On";
+				label.text = "On";
 			}
 			else{
-				labl.text = "Off";
+				label.text = "Off";
 			}
 
 			// Each toggle adds a letter: K for blood, S for sound, T for thug mode.
 			CheatProcess("K");
 		}
 		else if(trans.name.Equals("AudioOption")){
-			UILabel labl = trans.GetComponent<UILabel>();
+			UILabel label = trans.GetComponent<UILabel>();
 			
 			SaveScript.audioEnabled = !SaveScript.audioEnabled;
 			
 			if(SaveScript.audioEnabled){
-				labl.text = "On";
+				label.text = "On";
 				AudioListener.volume = 1;
 			}
 			else{
-				labl.text = "Off"; 
+				label.text = "Off"; 
 				AudioListener.volume = 0;
 			}
 
 			CheatProcess("S");
 		}
 		else if(trans.name.Equals("ThugOption")){
-			UILabel labl = trans.GetComponent<UILabel>();
+			UILabel label = trans.GetComponent<UILabel>();
 			SaveScript.thugMode = !SaveScript.thugMode;
 
 			if(SaveScript.thugMode){
-				labl.text = "On"; 
+				label.text = "On"; 
 			}
 			else{
-				labl.text = "Off";
+				label.text = "Off";
 			}
 
 			CheatProcess("T");
