@@ -64,14 +64,14 @@ public class OptionsContainer : MonoBehaviour {
 	/// </summary>
 	public void OptionClicked(){		
 
-		Transform ct = UICamera.lastHit.transform;
-		Transform ct2 = UICamera.selectedObject.transform;
+		Transform hitTrans = UICamera.lastHit.transform;
+		Transform selectedTrans = UICamera.selectedObject.transform;
 
-		if(ct2 != null){
-			ConfigOption(ct2);
+		if(selectedTrans != null){
+			ConfigOption(selectedTrans);
 		}
-		else if(ct != null){
-			ConfigOption(ct);
+		else if(hitTrans != null){
+			ConfigOption(hitTrans);
 		} 
 	}
 
