@@ -237,14 +237,14 @@ public class LevelSelect : MonoBehaviour {
 		
 		GameObject go = null;
 
-		Transform ct = UICamera.lastHit.transform;
-		Transform ct2 = UICamera.selectedObject != null ? UICamera.selectedObject.transform : null;
+		Transform hitTrans = UICamera.lastHit.transform;
+		Transform selectedTrans = UICamera.selectedObject != null ? UICamera.selectedObject.transform : null;
 
-		if(ct2 != null){
-			 go = ct2.gameObject;
+		if(selectedTrans != null){
+			 go = selectedTrans.gameObject;
 		}
-		else if(ct != null && !ct.name.Equals("ClickBlocker")){
-			go = ct.gameObject;
+		else if(hitTrans != null && !hitTrans.name.Equals("ClickBlocker")){
+			go = hitTrans.gameObject;
 		} 
 
 		if(go != null){
@@ -337,15 +337,15 @@ public class LevelSelect : MonoBehaviour {
 	/// </summary>
 	public void LevelItemClicked()
 	{
-		Transform ct = UICamera.lastHit.transform;
-		Transform ct2 = UICamera.selectedObject != null ? UICamera.selectedObject.transform : null;
+		Transform hitTrans = UICamera.lastHit.transform;
+		Transform selectedTrans = UICamera.selectedObject != null ? UICamera.selectedObject.transform : null;
 
-		if(ct2 != null){
-			if(ct2.tag.Equals("LevelListItem")){
-				Application.LoadLevel(ct2.GetComponent<LevelItem>().levelName);	
+		if(selectedTrans != null){
+			if(selectedTrans.tag.Equals("LevelListItem")){
+				Application.LoadLevel(selectedTrans.GetComponent<LevelItem>().levelName);	
 			}
 		}
-		else if(ct != null && ct.tag.Equals("LevelListItem")) {
+		else if(hitTrans != null && hitTrans.tag.Equals("LevelListItem")) {
 			Application.LoadLevel(UICamera.lastHit.transform.GetComponent<LevelItem>().levelName);	
 		} 
 	}
