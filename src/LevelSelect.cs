@@ -189,11 +189,11 @@ public class LevelSelect : MonoBehaviour {
 	/// Links key navigation: up and down move to the neighbouring act labels, left and right move
 	/// along the items, and both wrap at the ends.
 	/// </summary>
-	void ConnectItems(GameObject[] ol, int actNum){
+	void ConnectItems(GameObject[] items, int actNum){
 		UIButtonKeys labelBtn = labels[actNum-1].gameObject.GetComponent<UIButtonKeys>();
 
-		for(int i = 0; i < ol.Length; i++){
-			UIButtonKeys btn = ol[i].GetComponent<UIButtonKeys>();
+		for(int i = 0; i < items.Length; i++){
+			UIButtonKeys btn = items[i].GetComponent<UIButtonKeys>();
 
 			// Act 4 wraps down to act 1's label; act 1 wraps up to act 4's.
 			if(actNum < labels.Length){
@@ -211,25 +211,25 @@ public class LevelSelect : MonoBehaviour {
 			}
 
 			if(i > 0){
-				btn.selectOnLeft = ol[i - 1].GetComponent<UIButtonKeys>();
+				btn.selectOnLeft = items[i - 1].GetComponent<UIButtonKeys>();
 			}
 			else{
-				btn.selectOnLeft = ol[ol.Length - 1].GetComponent<UIButtonKeys>();
+				btn.selectOnLeft = items[items.Length - 1].GetComponent<UIButtonKeys>();
 			}
 
-			if(i < ol.Length - 1){
-				btn.selectOnRight = ol[i + 1].GetComponent<UIButtonKeys>();
+			if(i < items.Length - 1){
+				btn.selectOnRight = items[i + 1].GetComponent<UIButtonKeys>();
 			}
 			else{
-				btn.selectOnRight = ol[0].GetComponent<UIButtonKeys>();
+				btn.selectOnRight = items[0].GetComponent<UIButtonKeys>();
 			}
 		}
 
 
-		// An empty act would throw here, since ol[0] is read.
-		labelBtn.selectOnRight = ol[0].GetComponent<UIButtonKeys>();
-		labelBtn.selectOnClick = ol[0].GetComponent<UIButtonKeys>();
-		labelBtn.selectOnLeft = ol[ol.Length-1].GetComponent<UIButtonKeys>();
+		// An empty act would throw here, since items[0] is read.
+		labelBtn.selectOnRight = items[0].GetComponent<UIButtonKeys>();
+		labelBtn.selectOnClick = items[0].GetComponent<UIButtonKeys>();
+		labelBtn.selectOnLeft = items[items.Length-1].GetComponent<UIButtonKeys>();
 	}
 
 	
