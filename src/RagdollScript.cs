@@ -47,11 +47,11 @@ public class RagdollScript : MonoBehaviour {
 		FirstPersonController fpc = GameObject.FindGameObjectWithTag("Player").
 			GetComponent<FirstPersonController>();
 
-		GameObject bld = (GameObject)Instantiate(bloodPrefab, contact.point, 
+		GameObject blood = (GameObject)Instantiate(bloodPrefab, contact.point, 
         	Quaternion.LookRotation(-fpc.transform.forward));
 
 		// Parenting to the stomach bone makes the blood follow the body as it falls.
-		bld.transform.parent = this.transform.Find("Armature/Control/Stomach");
+		blood.transform.parent = this.transform.Find("Armature/Control/Stomach");
 	}
 
 	void LateUpdate()
