@@ -45,7 +45,7 @@ public class LevelTests {
 	}
 
 	[Fact]
-	public void Job15_InfiniteLevelPlacesChunksAheadAndDestroysThemBehind () {
+	public void InfiniteLevelPlacesChunksAheadAndDestroysThemBehind () {
 		Game.Start("Act1_10");
 		EngineHost.Seed(1);
 		// before the start only the first keepCount copies are laid at 0, 50, 100, 150
@@ -78,7 +78,7 @@ public class LevelTests {
 	}
 
 	[Fact]
-	public void Job16_EditorActionsRestoreConvertAndEncloseTheLevel () {
+	public void EditorActionsRestoreConvertAndEncloseTheLevel () {
 		Game.Start("Act1_1");
 		GameObject level = One("Level");
 		Assert.False(level.activeSelf);
@@ -110,7 +110,7 @@ public class LevelTests {
 	}
 
 	[Fact]
-	public void Job25_MeetingTheQuotasSavesTheScoreAndUnlocksTheNextLevel () {
+	public void MeetingTheQuotasSavesTheScoreAndUnlocksTheNextLevel () {
 		Game.Start("Act1_1");
 		Assert.Equal(0, PlayerPrefs.GetInt("levelScore0_0"));
 		Assert.Equal(1, PlayerPrefs.GetInt("unlockCount0"));
@@ -122,7 +122,7 @@ public class LevelTests {
 	}
 
 	[Fact]
-	public void Job26_ResetKeyReloadsTheLevel () {
+	public void ResetKeyReloadsTheLevel () {
 		Game.Start("Act1_1");
 		Game.Run("key Space", "frames 300");
 		Assert.True(Player().position.z > 30);
@@ -134,7 +134,7 @@ public class LevelTests {
 	}
 
 	[Fact]
-	public void Job27_TonyFinishesMaxedAfterThreeBreaks () {
+	public void TonyFinishesMaxedAfterThreeBreaks () {
 		Game.Start("Act1_10");
 		EngineHost.Seed(3);
 		Game.Run("key Space", "frames 2400");
@@ -148,7 +148,7 @@ public class LevelTests {
 	}
 
 	[Fact]
-	public void Job28_FleeingCarShowsEachPersonInTurnUntilTheVip () {
+	public void FleeingCarShowsEachPersonInTurnUntilTheVip () {
 		Game.Start("Act2_10");
 		EngineHost.Seed(5);
 		Transform car = One("ZZZFleeingCar").transform;
@@ -171,7 +171,7 @@ public class LevelTests {
 	}
 
 	[Fact]
-	public void Job29_MoneyCarFallsToOneVipKillOrGetsAway () {
+	public void MoneyCarFallsToOneVipKillOrGetsAway () {
 		Game.Start("Act3_9");
 		EngineHost.Seed(7);
 		Game.Run("key Space", "frames 1100");
@@ -190,7 +190,7 @@ public class LevelTests {
 	}
 
 	[Fact]
-	public void Job30_TankRaisesTwoTrapLanesThenLosesItsShield () {
+	public void TankRaisesTwoTrapLanesThenLosesItsShield () {
 		Game.Start("Act4_8");
 		EngineHost.Seed(9);
 		Transform tank = One("ZZZFleeingCar").transform;
@@ -233,7 +233,7 @@ public class LevelTests {
 	}
 
 	[Fact]
-	public void Job30_ANewTrapPickWaitsUntilTheRaisedTrapsAreDown () {
+	public void ANewTrapPickWaitsUntilTheRaisedTrapsAreDown () {
 		Game.Start("Act4_8");
 		EngineHost.Seed(9);
 		Transform tank = One("ZZZFleeingCar").transform;
@@ -257,7 +257,7 @@ public class LevelTests {
 	}
 
 	[Fact]
-	public void Job31_ObstacleSoundFollowsSpeedAndPausesWithFocus () {
+	public void ObstacleSoundFollowsSpeedAndPausesWithFocus () {
 		Game.Start("Act1_1");
 		Game.Run("key Space", "frames 200");
 		AudioSource hum = null;
@@ -278,7 +278,7 @@ public class LevelTests {
 	}
 
 	[Fact]
-	public void Job32_CameraShadowBillboardAnchorsAndViewportFollowTheirTargets () {
+	public void CameraShadowBillboardAnchorsAndViewportFollowTheirTargets () {
 		Game.Start("Act1_1");
 		// the scrolling sign moves its texture, as inspect shows
 		string sign = Game.Run("key Space", "frames 30", "inspect ScrollingSign");
@@ -318,7 +318,7 @@ public class LevelTests {
 	}
 
 	[Fact]
-	public void Job33_HudButtonsTapSlowmoAndRestartAndTheMouseFindsTheSlowmoButton () {
+	public void HudButtonsTapSlowmoAndRestartAndTheMouseFindsTheSlowmoButton () {
 		Game.Start("Act1_1");
 		Game.Run("key Space", "frames 700");
 		FirstPersonController fpc = Game.Find<FirstPersonController>("Player");

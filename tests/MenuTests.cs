@@ -21,7 +21,7 @@ public class MenuTests {
 	}
 
 	[Fact]
-	public void Job01_FirstStartWritesTheSaveAndALaterStartLoadsIt () {
+	public void FirstStartWritesTheSaveAndALaterStartLoadsIt () {
 		string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
 		Game.Start("MainMenu", path);
 		Assert.Equal(1, PlayerPrefs.GetInt("hasSave"));
@@ -38,7 +38,7 @@ public class MenuTests {
 	}
 
 	[Fact]
-	public void Job02_DeleteSaveSceneErasesTheSave () {
+	public void DeleteSaveSceneErasesTheSave () {
 		Game.Start("MainMenu");
 		Game.Run("click Options", "click BloodOption");
 		Assert.Equal(1, PlayerPrefs.GetInt("kidBlood"));
@@ -48,7 +48,7 @@ public class MenuTests {
 	}
 
 	[Fact]
-	public void Job03_MainMenuButtonsLoadScenesOrQuitAndTheSavedMuteApplies () {
+	public void MainMenuButtonsLoadScenesOrQuitAndTheSavedMuteApplies () {
 		string path = Game.SaveWith(("audioEnabled", 0));
 		Game.Start("MainMenu", path);
 		Assert.Equal(0, AudioListener.volume);
@@ -63,7 +63,7 @@ public class MenuTests {
 	}
 
 	[Fact]
-	public void Job04_ScreenShapeSwapsPanelsAndScalesTheUI () {
+	public void ScreenShapeSwapsPanelsAndScalesTheUI () {
 		Game.Start("MainMenu");
 		Game.Run("screen 1024 768", "click Controls", "frames 10");
 		Assert.True(Active("MainMenuPanel_L"));
@@ -85,7 +85,7 @@ public class MenuTests {
 	}
 
 	[Fact]
-	public void Job05_OptionsToggleShowAndSaveAndDefaultsRestore () {
+	public void OptionsToggleShowAndSaveAndDefaultsRestore () {
 		Game.Start("MainMenu");
 		Game.Run("click Options", "click BloodOption", "click AudioOption", "click ThugOption");
 		Assert.Equal("On", Game.Label("BloodOption"));
@@ -107,7 +107,7 @@ public class MenuTests {
 	}
 
 	[Fact]
-	public void Job06_AToggleSequenceUnlocksAndReloadsTheMenu () {
+	public void AToggleSequenceUnlocksAndReloadsTheMenu () {
 		Game.Start("MainMenu");
 		string output = Game.Run("click Options", "click BloodOption", "click AudioOption", "click ThugOption",
 			"click ThugOption", "click AudioOption", "click BloodOption");
@@ -119,7 +119,7 @@ public class MenuTests {
 	}
 
 	[Fact]
-	public void Job07_ABoundKeyIsSavedAndWorksInALevel () {
+	public void ABoundKeyIsSavedAndWorksInALevel () {
 		Game.Start("MainMenu");
 		Game.Run("click Controls", "click PauseKey", "key Q");
 		Assert.Equal("Q", Game.Label("PauseKey"));
@@ -131,7 +131,7 @@ public class MenuTests {
 	}
 
 	[Fact]
-	public void Job08_LevelSelectShowsTheSaveAndLoadsAnUnlockedLevel () {
+	public void LevelSelectShowsTheSaveAndLoadsAnUnlockedLevel () {
 		string path = Game.SaveWith(("unlockCount0", 2), ("levelScore0_0", 3));
 		Game.Start("LevelSelect", path);
 		Game.Run("click ActLabel1");
@@ -153,7 +153,7 @@ public class MenuTests {
 	}
 
 	[Fact]
-	public void Job09_KeysDriveTheMenusAndTouchSwitchesTheDevice () {
+	public void KeysDriveTheMenusAndTouchSwitchesTheDevice () {
 		Game.Start("MainMenu");
 		Game.Run("key LeftControl", "key DownArrow");
 		Assert.Equal("Play", UICamera.selectedObject.name);
@@ -173,7 +173,7 @@ public class MenuTests {
 	}
 
 	[Fact]
-	public void Job10_BriefingPagesThenTheLevel () {
+	public void BriefingPagesThenTheLevel () {
 		Game.Start("Act1_1_briefing");
 		Assert.Equal("Handler", Game.Label("BriefingPage(Clone)/Title"));
 		Assert.StartsWith("Evening.", Game.Label("BriefingPage(Clone)/Text"));
@@ -186,7 +186,7 @@ public class MenuTests {
 	}
 
 	[Fact]
-	public void Job11_TheMarkerPicksTheTrackWhichFadesInAndStopsWithoutOne () {
+	public void TheMarkerPicksTheTrackWhichFadesInAndStopsWithoutOne () {
 		Game.Start("MainMenu");
 		AudioSource music = Game.Find<AudioSource>("GlobalScripts(Clone)");
 		Assert.True(music.isPlaying);
@@ -211,7 +211,7 @@ public class MenuTests {
 	}
 
 	[Fact]
-	public void Job33_TouchDragPansAndPinchZoomsTheCamera () {
+	public void TouchDragPansAndPinchZoomsTheCamera () {
 		Game.Start("Prototype");
 		Transform camera = GameObject.Find("CameraContainer").transform;
 		Vector3 start = camera.position;
@@ -227,7 +227,7 @@ public class MenuTests {
 	}
 
 	[Fact]
-	public void Job34_PrototypeTrackFliesRecyclesDiesAndRestarts () {
+	public void PrototypeTrackFliesRecyclesDiesAndRestarts () {
 		Game.Start("Prototype");
 		Game.Run("frames 60");
 		Assert.StartsWith("Speed: ", Game.Find<GUIText>("SpeedText").text);

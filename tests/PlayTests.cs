@@ -22,7 +22,7 @@ public class PlayTests {
 	}
 
 	[Fact]
-	public void Job12_ObjectivePanelListsTheQuotasAndReturnStartsTheSlowedShot () {
+	public void ObjectivePanelListsTheQuotasAndReturnStartsTheSlowedShot () {
 		Game.Start("Act1_1");
 		Game.Run("frames 2");
 		string screen = Game.Screen();
@@ -48,7 +48,7 @@ public class PlayTests {
 	}
 
 	[Fact]
-	public void Job13_CraftFliesForwardHoversAndSteersToTheLaneEdge () {
+	public void CraftFliesForwardHoversAndSteersToTheLaneEdge () {
 		Game.Fired("Act1_1", 200);
 		Vector3 v = Fpc.rigidbody.velocity;
 		Assert.Equal(20f, v.z, 1);
@@ -65,7 +65,7 @@ public class PlayTests {
 	}
 
 	[Fact]
-	public void Job14_SectionsAheadAppearAndThoseBehindGo () {
+	public void SectionsAheadAppearAndThoseBehindGo () {
 		Game.Start("Act1_1");
 		LevelConverter converter = Game.Find<LevelConverter>("EditorScript");
 		GameObject[] sects = converter.sects;
@@ -87,7 +87,7 @@ public class PlayTests {
 	}
 
 	[Fact]
-	public void Job17_HittingPeopleScoresWithTimeAndAPedEndsTheRun () {
+	public void HittingPeopleScoresWithTimeAndAPedEndsTheRun () {
 		Game.Fired("Act1_1", 240);
 		Assert.Equal(1, Goals.commonKills);
 		Assert.Equal(1, Fpc.points);
@@ -102,7 +102,7 @@ public class PlayTests {
 	}
 
 	[Fact]
-	public void Job18_ABreakableScoresAndABombBurnsTheCraft () {
+	public void ABreakableScoresAndABombBurnsTheCraft () {
 		Game.Fired("Act1_1", 310);
 		Assert.Equal(1, Goals.breakKills);
 		Assert.NotNull(GameObject.Find("BreakParticles(Clone)"));
@@ -118,7 +118,7 @@ public class PlayTests {
 	}
 
 	[Fact]
-	public void Job19_BoosterLifterFlamerAndFlipperActOnTheCraft () {
+	public void BoosterLifterFlamerAndFlipperActOnTheCraft () {
 		Game.Fired("Act1_1", 350);
 		Assert.Equal(20f, Fpc.rigidbody.velocity.z, 1);
 		Game.Run("frames 60");
@@ -143,7 +143,7 @@ public class PlayTests {
 	}
 
 	[Fact]
-	public void Job20_TheTripperStartsTheMotorsAndTheThrower () {
+	public void TheTripperStartsTheMotorsAndTheThrower () {
 		Game.Fired("Act1_1", 2);
 		EngineHost.Seed(3);
 		Game.Run("frames 600");
@@ -164,7 +164,7 @@ public class PlayTests {
 	}
 
 	[Fact]
-	public void Job21_SelectSlowsTimeOnAFullChargeThenItDrainsAndRefills () {
+	public void SelectSlowsTimeOnAFullChargeThenItDrainsAndRefills () {
 		Game.Fired("Act1_1", 650);
 		Assert.Equal(4f, Fpc.GetSlowmoCharge(), 3);
 		Game.Run("key Space");
@@ -181,7 +181,7 @@ public class PlayTests {
 	}
 
 	[Fact]
-	public void Job22_HudShowsTheTimerInHundredthsTheKillsAndTheGauge () {
+	public void HudShowsTheTimerInHundredthsTheKillsAndTheGauge () {
 		Game.Fired("Act1_1", 250);
 		float t = Fpc.timeRemaining;
 		Assert.Equal(((int)t).ToString(), Game.Label("TimerText"));
@@ -198,7 +198,7 @@ public class PlayTests {
 	}
 
 	[Fact]
-	public void Job23_PauseFreezesPlayAndItsMenuResumesRestartsOrLeaves () {
+	public void PauseFreezesPlayAndItsMenuResumesRestartsOrLeaves () {
 		Game.Fired("Act1_1", 200);
 		Assert.True(Playing("Wall(Clone)"));
 		Game.Run("key Escape");
@@ -230,7 +230,7 @@ public class PlayTests {
 	}
 
 	[Fact]
-	public void Job24_TheEndTriggerShowsTheResultsAndContinueLoadsTheNextLevel () {
+	public void TheEndTriggerShowsTheResultsAndContinueLoadsTheNextLevel () {
 		Game.Fired("Act1_1", 900);
 		Assert.True(Fpc.IsDead());
 		Assert.Equal("end", Game.Label("DeathReasonLabel"));
