@@ -1,4 +1,4 @@
-// The rules the level jobs rest on: Objectives' scores and unlocks, InfiniGen's chunk picks and
+// The rules the levels rest on: Objectives' scores and unlocks, InfiniGen's chunk picks and
 // LevelConverter's phases, chunks and counts, each on a level the player builds.
 using System.Collections.Generic;
 using UnityEngine;

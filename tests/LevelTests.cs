@@ -1,5 +1,5 @@
-// One short test a job for the level system, the bosses and the presentation (jobs 15, 16, 25-32
-// and the level half of 33), each through the level scenes the player builds and typed input.
+// Short tests of the level system, the bosses and the presentation (and the HUD's
+// buttons), each through the level scenes the player builds and typed input.
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// One short test a job for the menus, save, briefing, music, touch and prototype jobs (1-11, 33, 34),
+// Short tests of the menus, save, briefing, music, touch and the prototype track,
 // each through the scenes the player builds and the input a user gives.
 using System.IO;
 using UnityEngine;

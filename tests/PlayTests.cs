@@ -1,4 +1,4 @@
-// One short test a job for play in a fixed level (jobs 12-14 and 17-24), each through the level
+// Short tests of play in a fixed level, each through the level
 // scene the player builds and the keys, clicks and frames a user gives.
 using UnityEngine;
 using Xunit;

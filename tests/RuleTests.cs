@@ -1,4 +1,4 @@
-// The rules the menu jobs rest on: the briefing's marks, the option sequences, the finger states,
+// The rules the menus rest on: the briefing's marks, the option sequences, the finger states,
 // the level grid from a save and the music's marker, fade and stop.
 using System.Collections.Generic;
 using UnityEngine;
@@ -106,7 +106,7 @@ public class RuleTests {
 
 	const string K = "BloodOption", S = "AudioOption", T = "ThugOption";
 
-	// Seeded progress 10,5,3,2 in act 3; each sequence sets its own (the act 1 one is job 6's test),
+	// Seeded progress 10,5,3,2 in act 3; each sequence sets its own (the act 1 one is tested in MenuTests),
 	// or a wrong one keeps it.
 	[Theory]
 	[InlineData("KSTTSSK", new[] { 10, 10, 1, 0 }, 2)]
