@@ -14,7 +14,7 @@ namespace UnityEngine {
 		public Quaternion localRotation = Quaternion.identity;
 		public Vector3 localScale = new Vector3(1, 1, 1);
 
-		// Re-parenting keeps the world position, rotation and scale (comment Briefing:121).
+		// Re-parenting keeps the world position, rotation and scale (comment in Briefing).
 		public Transform parent {
 			get { return parentValue; }
 			set {
