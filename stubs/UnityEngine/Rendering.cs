@@ -7,21 +7,21 @@ namespace UnityEngine {
 	public class Renderer : Component {
 
 		public bool enabled = true;
-		Material own;
+		Material ownMaterial;
 
 		// Each renderer has its own material, made on first use.
 		public Material material {
 			get {
-				if (own == null) {
-					own = new Material();
+				if (ownMaterial == null) {
+					ownMaterial = new Material();
 				}
-				return own;
+				return ownMaterial;
 			}
 		}
 
 		internal override void CopyExtra (Component source) {
-			Material m = ((Renderer)source).own;
-			own = m == null ? null : m.Copy();
+			Material m = ((Renderer)source).ownMaterial;
+			ownMaterial = m == null ? null : m.Copy();
 		}
 	}
 
