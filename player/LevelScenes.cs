@@ -292,14 +292,14 @@ public static class LevelScenes {
 		GameObject car = Car(act == 3 ? new[] { "vip", "common", "common" } : new[] { "common", "common", "vip" });
 		AudioClip accel = Kit.Clip("accel"), skid = Kit.Clip("skid");
 		if (act == 2) {
-			Boss_FleeingCar tony2 = car.AddComponent<Boss_FleeingCar>();
-			tony2.accelClip = accel;
-			tony2.skidClip = skid;
+			Boss_FleeingCar fleeingCar = car.AddComponent<Boss_FleeingCar>();
+			fleeingCar.accelClip = accel;
+			fleeingCar.skidClip = skid;
 		} else if (act == 3) {
-			Boss_FleeingCarX money = car.AddComponent<Boss_FleeingCarX>();
-			money.startDistZ = 30;
-			money.accelClip = accel;
-			money.skidClip = skid;
+			Boss_FleeingCarX fleeingCarX = car.AddComponent<Boss_FleeingCarX>();
+			fleeingCarX.startDistZ = 30;
+			fleeingCarX.accelClip = accel;
+			fleeingCarX.skidClip = skid;
 		} else {
 			Tank(car);
 			Boss_FleeingTank tank = car.AddComponent<Boss_FleeingTank>();
